@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AttachBasicExpressionEffectBehaviour : MonoBehaviour
+{
+	private BasicExpressionEventController _basicExpressionEventController;
+
+	public GameObject BrowsEffectObj;
+
+	public GameObject LipsPuckerEffectObj;
+
+	public GameObject MouthDimpleEffectObj;
+
+	public GameObject MouthEffectObj;
+
+	public GameObject SneerEffectObj;
+
+	public List<bool> EffectFlagSet = new List<bool>();
+
+	public float BrowsEffectTime = 2f;
+
+	public float LipsPuckerEffectTime = 2f;
+
+	public float MouthDimpleEffectTime = 2f;
+
+	public float MouthEffectTime = 2f;
+
+	public float SneerEffectTime = 2f;
+
+	public bool IsOneTimeBrows = true;
+
+	public bool IsOneTimeLipsPucker = true;
+
+	public bool IsOneTimeMouthDimple = true;
+
+	public bool IsOneTimeMouth = true;
+
+	public bool IsOneTimeSneer = true;
+
+	public event EventHandler OnDelayDisableed;
+
+	private void Start()
+	{
+		GetComponent();
+		SetEventListener();
+	}
+
+	private void GetComponent()
+	{
+		if (_basicExpressionEventController == null)
+		{
+			_basicExpressionEventController = GetComponent<BasicExpressionEventController>();
+		}
+	}
+
+	private void SetEventListener()
+	{
+		if ((bool)_basicExpressionEventController)
+		{
+			_basicExpressionEventController.OnBrowsStartStatused += delegate
+			{
+				if (!EffectFlagSet[0])
+				{
+					EffectFlagSet[0] = true;
+					SetObjActive(BrowsEffectObj, true);
+					if (IsOneTimeBrows)
+					{
+						Invoke("SetDisableBrowsEffectObj", BrowsEffectTime);
+					}
+				}
+			};
+			if (!IsOneTimeBrows)
+			{
+				_basicExpressionEventController.OnBrowsEndStatused += delegate
+				{
+					Invoke("SetDisableBrowsEffectObj", BrowsEffectTime);
+				};
+			}
+			_basicExpressionEventController.OnLipsPuckerSatrtStatused += delegate
+			{
+				if (!EffectFlagSet[1])
+				{
+					EffectFlagSet[1] = true;
+					SetObjActive(LipsPuckerEffectObj, true);
+					if (IsOneTimeLipsPucker)
+					{
+						Invoke("SetDisableLipsPuckerEffectObj", LipsPuckerEffectTime);
+					}
+				}
+			};
+			if (!IsOneTimeLipsPucker)
+			{
+				_basicExpressionEventController.OnLipsPuckerEndStatused += delegate
+				{
+					Invoke("SetDisableLipsPuckerEffectObj", LipsPuckerEffectTime);
+				};
+			}
+			_basicExpressionEventController.OnMouthDimpleStartStatused += delegate
+			{
+				if (!EffectFlagSet[2])
+				{
+					EffectFlagSet[2] = true;
+					SetObjActive(MouthDimpleEffectObj, true);
+					if (IsOneTimeMouthDimple)
+					{
+						Invoke("SetDisableMouthDimpleEffectObj", MouthDimpleEffectTime);
+					}
+				}
+			};
+			if (!IsOneTimeMouthDimple)
+			{
+				_basicExpressionEventController.OnMouthDimpleEndStatused += delegate
+				{
+					if (EffectFlagSet[2])
+					{
+						OnDelayDisableedEvent();
+						Invoke("SetDisableMouthDimpleEffectObj", MouthDimpleEffectTime);
+					}
+				};
+			}
+			_basicExpressionEventController.OnOpenMouthStatused += delegate
+			{
+				if (!EffectFlagSet[3])
+				{
+					EffectFlagSet[3] = true;
+					SetObjActive(MouthEffectObj, true);
+					if (IsOneTimeMouth)
+					{
+						Invoke("SetDisableMouthEffectObj", MouthEffectTime);
+					}
+				}
+			};
+			if (!IsOneTimeMouth)
+			{
+				_basicExpressionEventController.OnCloseMouthStatused += delegate
+				{
+					Invoke("SetDisableMouthEffectObj", MouthEffectTime);
+				};
+			}
+			_basicExpressionEventController.OnSneerStartStatused += delegate
+			{
+				if (!EffectFlagSet[4])
+				{
+					EffectFlagSet[4] = true;
+					SetObjActive(SneerEffectObj, true);
+					if (IsOneTimeSneer)
+					{
+						Invoke("SetDisableSneerEffectObj", SneerEffectTime);
+					}
+				}
+			};
+			if (!IsOneTimeSneer)
+			{
+				_basicExpressionEventController.OnSneerEndStatused += delegate
+				{
+					Invoke("SetDisableSneerEffectObj", SneerEffectTime);
+				};
+			}
+		}
+	}
+
+	private void SetDisableBrowsEffectObj()
+	{
+		if ((bool)BrowsEffectObj)
+		{
+			SetObjActive(BrowsEffectObj, false);
+		}
+		EffectFlagSet[0] = false;
+	}
+
+	private void SetDisableLipsPuckerEffectObj()
+	{
+		if ((bool)LipsPuckerEffectObj)
+		{
+			SetObjActive(LipsPuckerEffectObj, false);
+		}
+		EffectFlagSet[1] = false;
+	}
+
+	private void SetDisableMouthDimpleEffectObj()
+	{
+		if ((bool)MouthDimpleEffectObj)
+		{
+			SetObjActive(MouthDimpleEffectObj, false);
+		}
+		EffectFlagSet[2] = false;
+	}
+
+	private void SetDisableMouthEffectObj()
+	{
+		if ((bool)MouthEffectObj)
+		{
+			SetObjActive(MouthEffectObj, false);
+		}
+		EffectFlagSet[3] = false;
+	}
+
+	private void SetDisableSneerEffectObj()
+	{
+		if ((bool)SneerEffectObj)
+		{
+			SetObjActive(SneerEffectObj, false);
+		}
+		EffectFlagSet[4] = false;
+	}
+
+	public void SetObjActive(GameObject obj, bool isActive)
+	{
+		if ((bool)obj)
+		{
+			obj.SetActive(isActive);
+		}
+	}
+
+	private void OnDelayDisableedEvent()
+	{
+		if (this.OnDelayDisableed != null)
+		{
+			this.OnDelayDisableed(base.gameObject, EventArgs.Empty);
+		}
+	}
+}

@@ -1,0 +1,56 @@
+//<summary>该目录下脚本供于校验
+//       MyControllerEvent.cs根据FACE Animator中表情的触发阈值制定
+//    </ summary>
+
+using UnityEngine;
+
+/// <summary>
+/// 哄嘴事件 已经校验
+/// </summary>
+public class LipsPuckerAllEventController : MonoBehaviour
+{
+    //Action
+    public delegate void TriggerEventHandler(object sender, TriggerDoubleEventArgs e);
+    public event TriggerEventHandler TriggerEvent;
+
+    //Listener
+    public TriggerStatus CurrentTriggerStatus;
+    private TriggerStatus _lastTriggerStatus;
+
+    public float MinLimit = 0.1f;
+    public float Maxlimit = 0.5f;
+
+    public void InsertData(float value1, float value2)
+    {
+        if (value1 > Maxlimit || value2 > Maxlimit)
+        {
+            CurrentTriggerStatus = TriggerStatus.Start;
+
+            if (_lastTriggerStatus == TriggerStatus.End)
+            {
+                _lastTriggerStatus = CurrentTriggerStatus;
+
+                AddEventListener(value1, value2, TriggerActions.Open);
+            }
+        }
+        else if (value1 < MinLimit || value2 < MinLimit)
+        {
+            CurrentTriggerStatus = TriggerStatus.End;
+
+            if (_lastTriggerStatus == TriggerStatus.Start)
+            {
+                _lastTriggerStatus = CurrentTriggerStatus;
+
+                AddEventListener(value1, value2, TriggerActions.Close);
+            }
+        }
+    }
+    protected virtual void AddEventListener(float arg1, float arg2, TriggerActions action)
+    {
+        if (TriggerEvent != null)
+        {
+            TriggerEvent(this, new TriggerDoubleEventArgs(arg1, arg2, action));
+        }    
+    }
+    protected virtual void RemoveEventListener() { }
+}

@@ -1,0 +1,72 @@
+//<summary>该目录下脚本供于校验
+//       MyControllerEvent.cs根据FACE Animator中表情的触发阈值制定
+//    </ summary>
+
+using UnityEngine;
+
+/// <summary>
+/// 单边酒窝 已校验
+/// </summary>
+public class MouthDimpleEventController : MonoBehaviour
+{
+    //Action
+    public delegate void TriggerEventHandler(object sender, TriggerDoubleEventArgs e);
+    public event TriggerEventHandler TriggerEvent;
+
+    //Listener
+    public TriggerStatus CurrentTriggerStatus;
+    private TriggerStatus _lastTriggerStatus;
+
+    public float MinLimit=0.1f;
+    public float Maxlimit=0.5f;
+
+    public void InsertData(float value1, float value2)
+    {
+        if (value1 > Maxlimit || value2>Maxlimit)
+        {
+            CurrentTriggerStatus = TriggerStatus.Start;
+
+            if (_lastTriggerStatus == TriggerStatus.End)
+            {
+                _lastTriggerStatus = CurrentTriggerStatus;
+
+                AddEventListener(value1, value2, TriggerActions.Open);
+            }
+        }
+        else if (value1 < MinLimit || value2 <MinLimit)
+        {
+            CurrentTriggerStatus = TriggerStatus.End;
+
+            if (_lastTriggerStatus == TriggerStatus.Start)
+            {
+                _lastTriggerStatus = CurrentTriggerStatus;
+
+                AddEventListener(value1, value2, TriggerActions.Close);
+            }
+        }
+    }
+
+    protected virtual void AddEventListener(float arg1, float arg2, TriggerActions action)
+    {
+        if (TriggerEvent != null)
+        {
+            TriggerEvent(this, new TriggerDoubleEventArgs(arg1, arg2, action));
+        }
+     
+    }
+    protected virtual void RemoveEventListener() { }
+}
+
+public class TriggerDoubleEventArgs
+{
+    public float Arg1;
+    public float Arg2;
+    public TriggerActions Action;
+
+    public TriggerDoubleEventArgs(float arg1, float arg2, TriggerActions action)
+    {
+        Arg1 = arg1;
+        Arg2 = arg2;
+        Action = action;
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <功能>
+/// 设置人脸识别权限
+/// </功能>
+public class SetRuningModeBehaviour : MonoBehaviour
+{
+    public float DelayTime = 1f;
+
+    //此功能要使用beatific需要使用Awake来处理，afterscene也会调用载入faceunity，导致拍摄失败
+    void Awake()
+    {
+        DelaySet();
+    }
+
+    private void DelaySet()
+    {
+        FaceunityWorker.fu_SetRuningMode(1);
+    }
+
+    void OnDisable()
+    {
+        FaceunityWorker.fu_SetRuningMode(2);
+    }
+}
