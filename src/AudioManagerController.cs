@@ -103,6 +103,16 @@ public class AudioManagerController : MonoBehaviour {
         }
     }
 
+    public void RePlaySource() {
+        // Un-pauses every AudioSource in the scene, the counterpart of SoundAllPause.
+        AudioSource[] audioSource = GameObject.FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+        if (audioSource != null && audioSource.Length > 0) {
+            for (int i = 0; i < audioSource.Length; i++) {
+                audioSource[i].UnPause();
+            }
+        }
+    }
+
     public void SoundStop(string audioName) {
         // Finds the first direct child named audioName, so with several plays of one name only one
         // is stopped. The count in AudioDictionary is left unchanged.

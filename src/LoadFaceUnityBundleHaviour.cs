@@ -1,4 +1,3 @@
-using com.FaceU.EasyAREngine;
 using NatCamU.Examples;
 using System;
 using System.Runtime.InteropServices;

@@ -141,7 +141,7 @@ public class MobDogEventController : MonoBehaviour
         {
             OnCloseMouthStatusedEvent();
         }
-        else if (e.Action == TriggerActions.Start)
+        else if (e.Action == TriggerActions.Open)
         {
             OnOpenMouthStatusedEvent();
         }
@@ -157,7 +157,7 @@ public class MobDogEventController : MonoBehaviour
         {
             OnDoubtEndStatusedEvent();
         }
-        else if (e.Action == TriggerActions.Start)
+        else if (e.Action == TriggerActions.Open)
         {
             OnDoubtStartStatusedEvent();
         }
@@ -173,7 +173,7 @@ public class MobDogEventController : MonoBehaviour
         {
             OnLikeEndStatusedEvent();
         }
-        else if (e.Action == TriggerActions.Start)
+        else if (e.Action == TriggerActions.Open)
         {
             OnLikeStartStatusedEvent();
         }
@@ -189,7 +189,7 @@ public class MobDogEventController : MonoBehaviour
         {
             OnSadEndStatusedEvent();
         }
-        else if (e.Action == TriggerActions.Start)
+        else if (e.Action == TriggerActions.Open)
         {
             OnSadStartStatusedEvent();
         }
@@ -205,7 +205,7 @@ public class MobDogEventController : MonoBehaviour
         {
             OnMouthDimpleEndStatusedEvent();
         }
-        else if (e.Action == TriggerActions.Start)
+        else if (e.Action == TriggerActions.Open)
         {
             OnMouthDimpleStartStatusedEvent();
         }

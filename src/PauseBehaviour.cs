@@ -16,10 +16,10 @@ public class PauseBehaviour : MonoBehaviour
 	public void PauseUnity()
 	{
 		Time.timeScale = 0;
-		AudioManagerBehaviour audioManager = GameObject.FindObjectOfType<AudioManagerBehaviour>();
+		AudioManagerController audioManager = GameObject.FindObjectOfType<AudioManagerController>();
 		if (audioManager != null)
 		{
-			audioManager.PauseSource();
+			audioManager.SoundAllPause();
 		}
 		AudioListener.pause = true;
 		FaceunityWorker.fu_SetRuningMode(2);
@@ -31,7 +31,7 @@ public class PauseBehaviour : MonoBehaviour
 	public void StartUnity()
 	{
 		Time.timeScale = 1;
-		AudioManagerBehaviour audioManager = GameObject.FindObjectOfType<AudioManagerBehaviour>();
+		AudioManagerController audioManager = GameObject.FindObjectOfType<AudioManagerController>();
 		if (audioManager != null)
 		{
 			audioManager.RePlaySource();

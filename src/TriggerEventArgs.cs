@@ -32,24 +32,3 @@ public class TriggerDoubleEventArgs
         Action = action;
     }
 }
-
-/// <summary>
-/// 多个滤镜(口红特定).
-/// </summary>
-public class TriggerMutilEventArgs
-{
-    public float Arg1;
-    public float Arg2;
-    public float Arg3;
-    public float Arg4;
-    public TriggerActions Action;
-
-    public TriggerMutilEventArgs(float arg1, float arg2, float arg3, float arg4, TriggerActions action)
-    {
-        Arg1 = arg1;
-        Arg2 = arg2;
-        Arg3 = arg3;
-        Arg4 = arg4;
-        Action = action;
-    }
-}

@@ -108,16 +108,16 @@ public class UtilHelper
 		{
 			switch (getMutil.GetModeIDData())
 			{
-				case NatCam.Camera.FacingMode.Front:   //前置.
+				case (float)FacingMode.Front:   //前置.
 					currentScreenOrientation = ScreenOrientation.VerticalScreen;
 					break;
-				case NatCam.Camera.FacingMode.FrontInvert: //前置横屏
+				case (float)FacingMode.FrontInvert: //前置横屏
 					currentScreenOrientation = ScreenOrientation.CrossScreen;
 					break;
-				case NatCam.Camera.FacingMode.Rear:   //后置.
+				case (float)FacingMode.Rear:   //后置.
 					currentScreenOrientation = ScreenOrientation.VerticalScreen;
 					break;
-				case NatCam.Camera.FacingMode.RearInvert:  //后置横屏.
+				case (float)FacingMode.RearInvert:  //后置横屏.
 					currentScreenOrientation = ScreenOrientation.CrossScreen;
 					break;
 			}
