@@ -111,7 +111,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 					SetObjActive(MouthDimpleEffectObj, true);
 					if (IsOneTimeMouthDimple)
 					{
-						Invoke("SetDisableMouthDimpleEffectObj", MouthEffectTime);
+						Invoke("SetDisableMouthDimpleEffectObj", MouthDimpleEffectTime);
 					}
 				}
 			};
@@ -122,7 +122,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 					if (EffectFlagSet[2])
 					{
 						OnDelayDisableedEvent();
-						Invoke("SetDisableMouthDimpleEffectObj", MouthEffectTime);
+						Invoke("SetDisableMouthDimpleEffectObj", MouthDimpleEffectTime);
 					}
 				};
 			}

@@ -38,6 +38,7 @@ public class SetCameraActiveBehaviour : MonoBehaviour
 	private void UpdateData()
 	{
 		Running = true;
+		SetCameraActive(true);
 	}
 
 	/// <summary>

@@ -1,7 +1,9 @@
 /*
  * Each IsEnableSXSS3 call flips IsOn, since XOR with true inverts it, and passes the new value to
- * EnableSXSS3.
+ * EnableSXSS3, which shows the beautification items through the scene's MiniCam when on and
+ * clears them when off.
  */
+using NatCamU.Examples;
 using UnityEngine;
 
 public class ShowFairBehaviour : MonoBehaviour
@@ -22,6 +24,19 @@ public class ShowFairBehaviour : MonoBehaviour
 
     private void EnableSXSS3(bool flag)
     {
-    
+        MiniCam miniCam = FindObjectOfType<MiniCam>();
+        if (miniCam == null)
+        {
+            return;
+        }
+
+        if (flag)
+        {
+            miniCam.ResetSetFair();
+        }
+        else
+        {
+            miniCam.ClearFair();
+        }
     }
 }

@@ -11,7 +11,7 @@ public class SwitchRandomModeBehaviour : MonoBehaviour
 
     void Awake()
     {
-        
+        SetActiveFrog();
     }
 
 
