@@ -65,7 +65,7 @@ public class AudioManagerController : MonoBehaviour {
         } else {
             // The entry is added before loading because GetAssetAudioBundleObj raises it later
             // without checking that the key exists.
-            AudioDictionary.Add(audioName, 1);
+            AudioDictionary.Add(audioName, 0);
             switch (loadResourceType) {
                 case LoadResourceType.LocalRes:
                     AudioClip audioClip = GetAudioClip(audioName, 1f, LoadResourceType.LocalRes, false);
