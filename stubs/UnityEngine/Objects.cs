@@ -586,7 +586,7 @@ namespace UnityEngine
             if (wasLive == now) return;
             foreach (var o in Hierarchy(g).ToList())
             {
-                if (!o._activeSelf) continue;
+                if (o != g && !o._activeSelf) continue;
                 foreach (var c in o._components.ToList())
                 {
                     if (now) Wake(c);
