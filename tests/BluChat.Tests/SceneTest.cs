@@ -29,6 +29,7 @@ namespace BluChat.Tests
             UtilHelper.IsSwitchCameraFlag = false;
             UtilHelper.IsSwitchCameraFlagInvert = false;
             UtilHelper.DicAssetBundleSet.Clear();
+            OnFrameEndHandler.g_RenderTexture = null;
             Debuger.EnableLog = false;
         }
 
