@@ -10,8 +10,6 @@ public abstract class FaceMouthEventController : MonoBehaviour
 {
     private Quaternion _currentAvatarRotation;
 
-    private CFaceUnityCoefficientSet _expressionData;
-
     private MouthsEventController _mouthsEventController;
 
     private GetMutilPeopleFaceIdBehaviour _getMutilPeopleFaceIdBehaviour;
@@ -26,7 +24,6 @@ public abstract class FaceMouthEventController : MonoBehaviour
     private void Start()
     {
         _mouthsEventController.TriggerEvent += (s, e) => SetMouthOpen(e.Action == TriggerActions.Open);
-        _expressionData = _getMutilPeopleFaceIdBehaviour.GetExpressionData();
     }
 
     void Update()
@@ -37,7 +34,7 @@ public abstract class FaceMouthEventController : MonoBehaviour
         }
 
         _getMutilPeopleFaceIdBehaviour.SetTranAndRotaData(gameObject, _currentAvatarRotation, null, null, 1.0f);
-        _mouthsEventController.InsertData(_expressionData.m_data[21]);
+        _mouthsEventController.InsertData(_getMutilPeopleFaceIdBehaviour.GetExpressionData().m_data[21]);
     }
 
     protected abstract void SetMouthOpen(bool isOpen);

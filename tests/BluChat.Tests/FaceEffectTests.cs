@@ -288,6 +288,30 @@ namespace BluChat.Tests
         }
 
         [Fact]
+        public void ABeautyHandedTheRemainingFaceReadsThatFacesMouth()
+        {
+            FaceunityWorker tracker = Tracker(2);
+            tracker.TotalTrackPeople = 2;
+            var (frog, beauty) = FrogAndBeauty();
+            Build("Tracking", go =>
+            {
+                var tracking = go.AddComponent<GetFaceIsTrackingBehaviour>();
+                tracking.FrogObj = frog.gameObject;
+                tracking.BeautyObj = beauty.gameObject;
+                tracking.FrogGetMutilPeopleFaceIdBehaviour = frog.GetComponent<GetMutilPeopleFaceIdBehaviour>();
+                tracking.BeautyGetMutilPeopleFaceIdBehaviour = beauty.GetComponent<GetMutilPeopleFaceIdBehaviour>();
+            });
+            Player.Run(0.1f);
+            tracker.FaceIdentifiers[0] = 2;
+            Faces(tracker, 1);
+
+            Set(Expression(tracker), 0.8f, 21);
+            Assert.Equal(BeautyStatus.BeautySecond, beauty.BeautyStatus);
+            Set(Expression(tracker), 0f, 21);
+            Assert.Equal(BeautyStatus.BeautyFirst, beauty.BeautyStatus);
+        }
+
+        [Fact]
         public void FrogBeautyTipsFollowTheFaceCountAndBlankWhileAMouthIsOpenOrTheCameraSwitches()
         {
             FaceunityWorker tracker = Tracker(0);
