@@ -109,9 +109,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Plays when its object becomes active (play on awake) and stops when it becomes inactive.</summary>
     public class ParticleSystem : Component
     {
-        [NonSerialized] bool playing;
+        [NonSerialized] internal bool playing;
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
         public bool isPlaying { get { return playing; } }

@@ -564,6 +564,7 @@ namespace UnityEngine
 
         internal static void Wake(Component c)
         {
+            if (c is ParticleSystem ps) ps.playing = true;
             if (!(c is MonoBehaviour mb) || mb._destroyed) return;
             if (!mb._awoken)
             {
@@ -590,6 +591,7 @@ namespace UnityEngine
                 foreach (var c in o._components.ToList())
                 {
                     if (now) Wake(c);
+                    else if (c is ParticleSystem ps) ps.playing = false;
                     else if (c is MonoBehaviour mb)
                     {
                         Coroutines.Stop(mb, x => true);

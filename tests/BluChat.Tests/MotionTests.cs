@@ -247,16 +247,19 @@ namespace BluChat.Tests
         [Fact]
         public void ParticlesPlayWhenEnabledAndStopWhenDisabled()
         {
+            SetPlayParticleSystemBehaviour play = null;
             GameObject sparks = Build("Sparks", go =>
             {
                 go.AddComponent<ParticleSystem>();
                 Build("Glow", child => child.AddComponent<ParticleSystem>(), go.transform);
-                go.AddComponent<SetPlayParticleSystemBehaviour>();
+                play = go.AddComponent<SetPlayParticleSystemBehaviour>();
             });
             Player.Step();
             ParticleSystem[] systems = sparks.GetComponentsInChildren<ParticleSystem>();
-            sparks.SetActive(false);
-            sparks.SetActive(true);
+            Assert.All(systems, p => Assert.True(p.isPlaying));
+            play.enabled = false;
+            Assert.All(systems, p => Assert.False(p.isPlaying));
+            play.enabled = true;
             Assert.All(systems, p => Assert.True(p.isPlaying));
             sparks.SetActive(false);
             Assert.All(systems, p => Assert.False(p.isPlaying));
