@@ -199,13 +199,16 @@ namespace NatCamU.Core.Platforms
             onPreviewStart = NatCam.RaiseStart;
         }
 
+        // Width and height of each ResolutionPreset, by its code.
+        private static readonly int[,] PreviewSizes = { { 1280, 720 }, { 1920, 1080 }, { 1920, 1080 }, { 640, 480 }, { 320, 240 } };
+
         public Texture2D PreviewTexture { get { return preview; } }
 
         public void Play(DeviceCamera camera)
         {
-            // The preview is 1280x720 on the rear camera and 960x540 on the front one.
-            bool front = camera.Facing == Facing.Front;
-            OnPreviewStart(new IntPtr(front ? 2 : 1), front ? 960 : 1280, front ? 540 : 720);
+            // The preview has the size of the camera's preview resolution.
+            int preset = (int)camera.PreviewResolution;
+            OnPreviewStart(new IntPtr(camera.Facing == Facing.Front ? 2 : 1), PreviewSizes[preset, 0], PreviewSizes[preset, 1]);
         }
 
         public void StartRecording(SaveCallback callback)
