@@ -1,4 +1,4 @@
-// Stand-in for the iTween tweening plugin: ValueTo only. It eases "from" to "to" over "time"
+// Stand-in for the iTween tweening plugin: ValueTo only. It runs "from" to "to" evenly over "time"
 // seconds and sends the "onupdate" message with each value to the target, once a frame.
 using System.Collections;
 using UnityEngine;
@@ -7,7 +7,6 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        easeOutExpo,
         easeInOutExpo
     }
 
@@ -16,7 +15,6 @@ public class iTween : MonoBehaviour
     private float _time;
     private float _elapsed;
     private string _onUpdate;
-    private EaseType _easeType;
 
     public static void ValueTo(GameObject target, Hashtable args)
     {
@@ -25,17 +23,15 @@ public class iTween : MonoBehaviour
         tween._to = args["to"];
         tween._time = args.ContainsKey("time") ? System.Convert.ToSingle(args["time"]) : 1f;
         tween._onUpdate = args["onupdate"] as string;
-        tween._easeType = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.easeOutExpo;
     }
 
     void Update()
     {
         _elapsed += Time.deltaTime;
         float t = _time <= 0 ? 1f : Mathf.Clamp01(_elapsed / _time);
-        float eased = Ease(t);
         object value = _from is Color from
-            ? (object)Color.Lerp(from, (Color)_to, eased)
-            : Mathf.Lerp(System.Convert.ToSingle(_from), System.Convert.ToSingle(_to), eased);
+            ? (object)Color.Lerp(from, (Color)_to, t)
+            : Mathf.Lerp(System.Convert.ToSingle(_from), System.Convert.ToSingle(_to), t);
         if (_onUpdate != null)
         {
             SendMessage(_onUpdate, value);
@@ -44,12 +40,5 @@ public class iTween : MonoBehaviour
         {
             Destroy(this);
         }
-    }
-
-    private float Ease(float t)
-    {
-        if (t <= 0f || t >= 1f) return t;
-        if (_easeType == EaseType.easeOutExpo) return 1f - Mathf.Pow(2f, -10f * t);
-        return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : (2f - Mathf.Pow(2f, -20f * t + 10f)) / 2f;
     }
 }
