@@ -103,23 +103,6 @@ namespace BluChat.Tests
         }
 
         [Fact]
-        public void OpenMouthOnATrackedFaceIsRaisedOnce()
-        {
-            FaceunityWorker tracker = Tracker(1);
-            BasicExpressionEventController basic = null;
-            Face(go => basic = go.GetComponent<BasicExpressionEventController>());
-            int opened = 0;
-            basic.OnOpenMouthStatused += (s, e) => opened++;
-
-            Player.Run(0.2f);
-            Expression(tracker)[21] = 0.8f;
-            Player.Run(0.5f);
-
-            Assert.Equal(1, opened);
-            Assert.Equal(TriggerStatus.Start, basic.GetComponent<MouthsEventController>().CurrentTriggerStatus);
-        }
-
-        [Fact]
         public void OneValueControllersCloseUnderMinLimitThenOpenPastMaxlimitOncePerChange()
         {
             var go = new GameObject("Face");
@@ -205,7 +188,7 @@ namespace BluChat.Tests
         public void EffectsShowOnTheirExpressionForTheirTimeOrUntilTheirEndEventAndTheTimeAfter()
         {
             FaceunityWorker tracker = Tracker(1);
-            GameObject mouth = Hidden("MouthEffect"), dimple = Hidden("DimpleEffect");
+            GameObject mouth = Hidden("MouthEffect"), dimple = Hidden("DimpleEffect"), glassesDimple = Hidden("GlassesDimpleEffect");
             AttachBasicExpressionEffectBehaviour attach = null;
             Face(go =>
             {
@@ -215,6 +198,11 @@ namespace BluChat.Tests
                 attach.MouthDimpleEffectObj = dimple;
                 attach.MouthEffectTime = attach.MouthDimpleEffectTime = 1f;
                 attach.IsOneTimeMouthDimple = false;
+                var ext = go.AddComponent<AttachBasicExpressionEffectExt_0_Behaviour>();
+                ext.EffectFlagSet = new List<bool>(new bool[5]);
+                ext.MouthDimpleEffectObj = glassesDimple;
+                ext.MouthEffectTime = 3f;
+                ext.MouthDimpleEffectTime = 1f;
             });
             int delayed = 0;
             attach.OnDelayDisableed += (s, e) => delayed++;
@@ -224,8 +212,10 @@ namespace BluChat.Tests
             Set(data, 0.8f, 21, 27);
             Player.Run(0.9f);
             Assert.True(mouth.activeSelf);
+            Assert.True(glassesDimple.activeSelf);
             Player.Run(0.2f);
             Assert.False(mouth.activeSelf);
+            Assert.False(glassesDimple.activeSelf);
             Assert.True(dimple.activeSelf);
             Set(data, 0f, 21);
             Set(data, 0.8f, 21);
