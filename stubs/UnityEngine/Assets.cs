@@ -174,8 +174,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
-
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
         {
             Object a = LoadAsset(name, type);
@@ -281,11 +279,9 @@ namespace UnityEngine
 
         WWW(string url, byte[] cached) { this.url = url; data = cached; done = true; }
 
-        public bool isDone { get { return done; } }
         public override bool keepWaiting { get { return !done; } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done ? data : new byte[0]; } }
-        public string text { get { return done ? Encoding.UTF8.GetString(data) : ""; } }
 
         public AssetBundle assetBundle
         {
@@ -438,9 +434,6 @@ namespace UnityEngine
         // Rows bottom to top, in this texture's format. Replaced, never changed in place, so a
         // MemberwiseClone copy never shares later writes.
         byte[] raw;
-        IntPtr external;
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
@@ -512,7 +505,7 @@ namespace UnityEngine
 
         public static Texture2D CreateExternalTexture(int width, int height, TextureFormat format, bool mipChain, bool linear, IntPtr nativeTex)
         {
-            return new Texture2D(width, height, format, mipChain) { external = nativeTex };
+            return new Texture2D(width, height, format, mipChain);
         }
 
         public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
@@ -521,7 +514,8 @@ namespace UnityEngine
             return true;
         }
 
-        public void UpdateExternalTexture(IntPtr nativeTex) { external = nativeTex; }
+        // The device's native texture is not read here.
+        public void UpdateExternalTexture(IntPtr nativeTex) { }
 
         public void LoadRawTextureData(IntPtr data, int size)
         {
@@ -544,12 +538,7 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-            this.format = format;
         }
-
-        internal int depth;
-        internal RenderTextureFormat format;
 
         public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format)
         {
@@ -561,7 +550,6 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
         public static void SetRenderTarget(RenderTexture rt) { }
     }

@@ -1,6 +1,6 @@
 // Part of the stand-in for the Unity engine: the built-in components the scripts use (audio,
 // animation, particles, renderers, materials, cameras, canvas, rigidbody), Gizmos, GUI.Button, and
-// the bits of UnityEngine.UI and UnityEngine.EventSystems. Nothing is drawn or heard; they keep state.
+// the bits of UnityEngine.UI and UnityEngine.EventSystems. Nothing is drawn or heard; they keep the state that is read.
 using System;
 using System.Collections.Generic;
 
@@ -9,16 +9,15 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_clip;
-        [SerializeField] float m_volume = 1f;
-        [SerializeField] float m_pitch = 1f;
         [SerializeField] bool m_loop;
         [NonSerialized] bool playing, paused;
         [NonSerialized] float startTime, pausedAt; // pausedAt: seconds already played when paused
 
-        public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
-        public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_pitch; } set { m_pitch = value; } }
-        public bool loop { get { return m_loop; } set { m_loop = value; } }
+        public AudioClip clip { set { m_clip = value; } }
+        // Nothing is heard, so volume and pitch are taken and not kept.
+        public float volume { set { } }
+        public float pitch { set { } }
+        public bool loop { set { m_loop = value; } }
 
         // Playing from Play until Pause/Stop, or until the clip's length has passed in scaled time.
         public bool isPlaying
@@ -46,8 +45,6 @@ namespace UnityEngine
             startTime = Time.time - pausedAt;
             paused = false;
         }
-
-        public void Stop() { playing = false; paused = false; }
     }
 
     public class AudioListener : Behaviour
@@ -56,13 +53,12 @@ namespace UnityEngine
         public static float volume = 1f;
     }
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum WrapMode { Loop = 2, Default = 0 }
+    public enum PlayMode { StopSameLayer = 0 }
 
     public class AnimationState
     {
-        internal AnimationState(string name) { this.name = name; }
-        public string name { get; set; }
+        internal AnimationState() { }
         public float speed { get; set; } = 1f;
         public WrapMode wrapMode { get; set; } = WrapMode.Default;
     }
@@ -79,7 +75,7 @@ namespace UnityEngine
             {
                 if (name == null) return null;
                 AnimationState s;
-                if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState(name);
+                if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState();
                 return s;
             }
         }
@@ -120,10 +116,10 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] bool m_enabled = true;
         [SerializeField] Material m_material;
 
-        public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
+        // Nothing is drawn, so enabled is taken and not kept.
+        public bool enabled { set { } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         public Material material
@@ -133,7 +129,6 @@ namespace UnityEngine
                 if (m_material == null) m_material = new Material((Shader)null) { name = "Default-Material (Instance)" };
                 return m_material;
             }
-            set { m_material = value; }
         }
     }
 
@@ -170,24 +165,12 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        // Replaced, never changed in place, so a MemberwiseClone copy never shares later writes.
-        Dictionary<string, float> floats = new Dictionary<string, float>();
+        public Material(Shader shader) { }
 
-        public Material(Shader shader) { this.shader = shader; }
-
-        public Shader shader { get; set; }
         public Vector2 mainTextureOffset { get; set; }
 
-        public void SetFloat(string name, float value)
-        {
-            if (name != null) floats = new Dictionary<string, float>(floats) { [name] = value };
-        }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return name != null && floats.TryGetValue(name, out v) ? v : 0f;
-        }
+        // Nothing is drawn, so shader values are taken and not kept.
+        public void SetFloat(string name, float value) { }
     }
 
     public class Shader : Object
@@ -208,16 +191,10 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         [SerializeField] float m_fieldOfView = 60f;
-        [SerializeField] float m_aspect;
-        [SerializeField] bool m_aspectSet;
 
         public float fieldOfView { get { return m_fieldOfView; } set { m_fieldOfView = value; } }
 
-        public float aspect
-        {
-            get { return m_aspectSet ? m_aspect : Screen.width / (float)Screen.height; }
-            set { m_aspect = value; m_aspectSet = true; }
-        }
+        public float aspect { get { return Screen.width / (float)Screen.height; } }
 
         public static Camera main
         {
@@ -243,13 +220,13 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        [SerializeField] bool m_freezeRotation;
-        public bool freezeRotation { get { return m_freezeRotation; } set { m_freezeRotation = value; } }
+        // Nothing is simulated, so freezeRotation is taken and not kept.
+        public bool freezeRotation { set { } }
     }
 
     public static class Gizmos
     {
-        public static Color color = Color.white;
+        public static Color color { set { } }
         public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
@@ -292,8 +269,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public PointerEventData() { }
-        public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
+        public Vector2 pressPosition { get; }
     }
 }

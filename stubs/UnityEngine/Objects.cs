@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public string name { get; set; }
 
-        public int GetInstanceID() { return _id; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
@@ -52,27 +50,17 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return SceneState.Instantiate(original, null, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return SceneState.Instantiate(original, null, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return SceneState.Instantiate(original, parent, null, null);
+            return SceneState.Instantiate(original, null, null);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)SceneState.Instantiate(original, null, null, null);
+            return (T)SceneState.Instantiate(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)SceneState.Instantiate(original, null, position, rotation);
+            return (T)SceneState.Instantiate(original, position, rotation);
         }
 
         internal Object CloneWhole()
@@ -140,10 +128,6 @@ namespace UnityEngine
 
         public string tag { get; set; }
 
-        public int layer { get; set; }
-
-        public bool CompareTag(string other) { return tag == other; }
-
         public bool activeSelf { get { return _activeSelf; } }
 
         public bool activeInHierarchy
@@ -170,8 +154,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
+                if (!rc.m_Type0.IsAbstract && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c._gameObject = this;
             c.name = name;
@@ -192,13 +175,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return _components.Where(c => c is T && !c._destroyed).Cast<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         public void SendMessage(string methodName, object value)
         {
@@ -222,11 +199,6 @@ namespace UnityEngine
         {
             return SceneState.Objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return SceneState.Objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
     }
 
     public class Component : Object
@@ -237,18 +209,7 @@ namespace UnityEngine
 
         public Transform transform { get { return _gameObject.transform; } }
 
-        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
-
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentsInChildren<T>().FirstOrDefault();
-        }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -275,8 +236,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-
         public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
     }
 
@@ -295,8 +254,6 @@ namespace UnityEngine
                     Messages.Send(mb, value ? "OnEnable" : "OnDisable");
             }
         }
-
-        public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -324,10 +281,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.MethodName == methodName); }
 
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
-
-        public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
-
         public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -338,13 +291,11 @@ namespace UnityEngine
         public void CancelInvoke() { Player.CancelInvokes(this, null); }
 
         public void CancelInvoke(string methodName) { Player.CancelInvokes(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
     }
 
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -358,7 +309,7 @@ namespace UnityEngine
 
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 
-        public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } }
 
         public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
@@ -374,21 +325,13 @@ namespace UnityEngine
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-        public Vector3 up { get { return rotation * Vector3.up; } }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
 
-        public Transform root { get { return _parent == null ? this : _parent.root; } }
-
         public int childCount { get { return _children.Count; } }
-
-        public Transform GetChild(int index) { return _children[index]; }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -422,13 +365,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -440,7 +377,7 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
+            position += rotation * translation;
         }
 
         public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
@@ -460,27 +397,14 @@ namespace UnityEngine
         }
 
         public Transform FindChild(string name) { return Find(name); }
-
-        public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent)
-        {
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-            : this(requiredComponent, requiredComponent2)
-        {
-            m_Type2 = requiredComponent3;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -489,17 +413,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     /// <summary>Finds the script messages by name, private ones too, and calls them.</summary>
@@ -656,7 +576,7 @@ namespace UnityEngine
             }
         }
 
-        internal static Object Instantiate(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?._gameObject;
@@ -671,7 +591,6 @@ namespace UnityEngine
             root.name = source.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
-            if (parent != null) root.transform.SetParent(parent, false);
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
             foreach (var o in Hierarchy(root).ToList()) o._building = false;
@@ -685,7 +604,6 @@ namespace UnityEngine
             copy._building = true;
             copy._activeSelf = source._activeSelf;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source] = copy;
             Transform from = source.transform, to = copy.transform;
             map[from] = to;

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
@@ -37,7 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+    public enum UserAuthorization { WebCam = 1 }
 
     public static class Application
     {
@@ -87,11 +87,10 @@ namespace UnityEngine
         public static string operatingSystem { get { return Player.OperatingSystem; } }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -110,8 +109,6 @@ namespace UnityEngine
         private const float AxisSensitivity = 0.1f;
 
         public static Gyroscope gyro { get; } = new Gyroscope();
-
-        public static Touch[] touches { get { return (Touch[])Player.Touches.Clone(); } }
 
         public static int touchCount { get { return Player.Touches.Length; } }
 
@@ -182,7 +179,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {

@@ -142,11 +142,6 @@ namespace UnityEngine
             Invokes.RemoveAll(i => i.Target == (object)target && (method == null || i.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return Invokes.Any(i => i.Target == (object)target && i.Method == method);
-        }
-
         private static void RunInvokes()
         {
             foreach (var i in Invokes.Where(i => i.Due <= Time.time && i.Frame < Time.frameCount).OrderBy(i => i.Due).ToList())
@@ -165,9 +160,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1;
@@ -175,7 +168,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0;
+            deltaTime = time = realtimeSinceStartup = 0;
             frameCount = 0;
             timeScale = 1;
             fixedDeltaTime = 0.02f;
@@ -184,10 +177,8 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
         }
     }
@@ -206,19 +197,11 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current { get { return null; } }
-
-        public bool MoveNext() { return keepWaiting; }
-
-        public void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -321,7 +304,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction))
+                if (y is IEnumerator nested)
                 {
                     c.Stack.Push(nested);
                     continue;

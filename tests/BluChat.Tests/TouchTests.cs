@@ -7,14 +7,14 @@ namespace BluChat.Tests
 {
     public class TouchTests : SceneTest
     {
-        private static Touch Finger(int id, float x, float y, TouchPhase phase, Vector2 delta = default(Vector2))
+        private static Touch Finger(float x, float y, TouchPhase phase, Vector2 delta = default(Vector2))
         {
-            return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase, deltaPosition = delta };
+            return new Touch { position = new Vector2(x, y), phase = phase, deltaPosition = delta };
         }
 
         private static void Pinch(float gap, TouchPhase second = TouchPhase.Moved)
         {
-            Player.Touches = new[] { Finger(0, 360 - gap / 2, 640, TouchPhase.Moved), Finger(1, 360 + gap / 2, 640, second) };
+            Player.Touches = new[] { Finger(360 - gap / 2, 640, TouchPhase.Moved), Finger(360 + gap / 2, 640, second) };
             Player.Step();
         }
 
@@ -23,7 +23,7 @@ namespace BluChat.Tests
         {
             GameObject prop = Build("Prop", go => go.AddComponent<TouchController>().IsScale = true);
 
-            Player.Touches = new[] { Finger(0, 300, 600, TouchPhase.Moved, new Vector2(10, 20)) };
+            Player.Touches = new[] { Finger(300, 600, TouchPhase.Moved, new Vector2(10, 20)) };
             Player.Step();
             Assert.Equal(new Vector3(-0.5f, 1f, 0f), prop.transform.position);
 
@@ -45,7 +45,7 @@ namespace BluChat.Tests
             Player.Step();
             Assert.Equal(new Vector3(1, 2, -7), cam.transform.position);
 
-            Player.Touches = new[] { Finger(0, 360, 640, TouchPhase.Moved, new Vector2(100, -500)) };
+            Player.Touches = new[] { Finger(360, 640, TouchPhase.Moved, new Vector2(100, -500)) };
             Player.Step();
             Assert.Equal(50f, cam.transform.eulerAngles.y, 2);
             Assert.Equal(80f, cam.transform.eulerAngles.x, 2);
