@@ -4,7 +4,6 @@ public static class ApplicationChrome
 {
     public enum States
     {
-        Unknown,
         Visible,
         VisibleOverContent,
         TranslucentOverContent,

@@ -19,9 +19,7 @@ namespace NatCamU.Core
         public static bool IsRecording { get; private set; }
 
         // What the device was handed, for a host or test to read.
-        public static int ActiveFaceUnity;
         public static int TextureId;
-        public static int RecordingWidth, RecordingHeight;
         public static string RecordingPath;
 
         private static NatCamDevice _device;
@@ -33,7 +31,7 @@ namespace NatCamU.Core
                 Camera = null;
                 OnStart = null;
                 IsRecording = false;
-                ActiveFaceUnity = TextureId = RecordingWidth = RecordingHeight = 0;
+                TextureId = 0;
                 RecordingPath = null;
                 _device = null;
                 DeviceCamera.Reset();
@@ -53,8 +51,6 @@ namespace NatCamU.Core
 
         public static void InitRecording(int width, int height)
         {
-            RecordingWidth = width;
-            RecordingHeight = height;
         }
 
         public static void StartRecording(int textureId, int width, int height, string path, SaveCallback callback, int flag)
@@ -74,7 +70,6 @@ namespace NatCamU.Core
 
         public static void SetActiveFaceUnity(int flag)
         {
-            ActiveFaceUnity = flag;
         }
 
         public static void SetTextureId(int textureId)
@@ -96,7 +91,6 @@ namespace NatCamU.Core
         public readonly Facing Facing;
         public Switch TorchMode { get; set; }
         public FocusMode FocusMode { get; set; }
-        public Vector2 FocusPoint { get; private set; }
         public ResolutionPreset PreviewResolution { get; private set; }
 
         static DeviceCamera()
@@ -117,7 +111,6 @@ namespace NatCamU.Core
 
         public void SetFocus(Vector2 viewportPoint)
         {
-            FocusPoint = viewportPoint;
         }
 
         public void SetPreviewResolution(ResolutionPreset preset)
@@ -165,13 +158,11 @@ namespace NatCamU.Core.UI
     {
         public Texture Texture { get; private set; }
         public Orientation Orientation { get; private set; }
-        public ScaleMode ScaleMode { get; private set; }
 
         public void Apply(Texture preview, Orientation orientation, ScaleMode scaleMode)
         {
             Texture = preview;
             Orientation = orientation;
-            ScaleMode = scaleMode;
         }
     }
 }
