@@ -57,6 +57,19 @@ namespace BluChat.Tests
             return (frog, beauty);
         }
 
+        /// <summary>A GetFaceIsTrackingBehaviour that shows the two objects and hands them their faces.</summary>
+        private static void Tracking(GameObject frogObj, GameObject beautyObj)
+        {
+            Build("Tracking", go =>
+            {
+                var tracking = go.AddComponent<GetFaceIsTrackingBehaviour>();
+                tracking.FrogObj = frogObj;
+                tracking.BeautyObj = beautyObj;
+                tracking.FrogGetMutilPeopleFaceIdBehaviour = frogObj.GetComponent<GetMutilPeopleFaceIdBehaviour>();
+                tracking.BeautyGetMutilPeopleFaceIdBehaviour = beautyObj.GetComponent<GetMutilPeopleFaceIdBehaviour>();
+            });
+        }
+
         private static void Tap()
         {
             Player.Touches = new[] { new Touch { phase = TouchPhase.Began } };
@@ -293,14 +306,7 @@ namespace BluChat.Tests
             FaceunityWorker tracker = Tracker(2);
             tracker.TotalTrackPeople = 2;
             var (frog, beauty) = FrogAndBeauty();
-            Build("Tracking", go =>
-            {
-                var tracking = go.AddComponent<GetFaceIsTrackingBehaviour>();
-                tracking.FrogObj = frog.gameObject;
-                tracking.BeautyObj = beauty.gameObject;
-                tracking.FrogGetMutilPeopleFaceIdBehaviour = frog.GetComponent<GetMutilPeopleFaceIdBehaviour>();
-                tracking.BeautyGetMutilPeopleFaceIdBehaviour = beauty.GetComponent<GetMutilPeopleFaceIdBehaviour>();
-            });
+            Tracking(frog.gameObject, beauty.gameObject);
             Player.Run(0.1f);
             tracker.FaceIdentifiers[0] = 2;
             Faces(tracker, 1);
@@ -342,14 +348,7 @@ namespace BluChat.Tests
             GetMutilPeopleFaceIdBehaviour frog = null, beauty = null;
             GameObject frogObj = Build("Frog", go => frog = go.AddComponent<GetMutilPeopleFaceIdBehaviour>());
             GameObject beautyObj = Build("Beauty", go => beauty = go.AddComponent<GetMutilPeopleFaceIdBehaviour>());
-            Build("Tracking", go =>
-            {
-                var tracking = go.AddComponent<GetFaceIsTrackingBehaviour>();
-                tracking.FrogObj = frogObj;
-                tracking.BeautyObj = beautyObj;
-                tracking.FrogGetMutilPeopleFaceIdBehaviour = frog;
-                tracking.BeautyGetMutilPeopleFaceIdBehaviour = beauty;
-            });
+            Tracking(frogObj, beautyObj);
             Func<object> state = () => (frogObj.activeSelf, beautyObj.activeSelf, frog.FaceId, beauty.FaceId);
 
             Player.Run(0.1f);
