@@ -190,8 +190,8 @@ public class CameraController : MonoBehaviour
             // A failed write, such as a bad path, is caught and logged, and the path is still
             // reported to the host below.
             File.WriteAllBytes(_photoSavePath, bytes);
-            screenShot = null;
             DestroyImmediate(screenShot);
+            screenShot = null;
         }
         catch (Exception e)
         {
@@ -215,9 +215,10 @@ public class CameraController : MonoBehaviour
     {
         //打开补光灯
         NatCam.Camera.TorchMode = Switch.On;
-        // The torch gets WaitForFlashOnTime seconds, 1 s by default, to light up before the screen
-        // is read.
+        // The torch gets WaitForFlashOnTime seconds, 1 s by default, to light up; the screen is
+        // then read at the end of a frame, after rendering, as in TakePhotoCor.
         yield return new WaitForSeconds(WaitForFlashOnTime);
+        yield return new WaitForEndOfFrame();
 
         try
         {
@@ -227,8 +228,8 @@ public class CameraController : MonoBehaviour
             byte[] bytes = screenShot.EncodeToJPG();
             screenShot.Compress(false);
             File.WriteAllBytes(_photoSavePath, bytes);
-            screenShot = null;
             DestroyImmediate(screenShot);
+            screenShot = null;
         }
         catch (Exception e)
         {
@@ -285,7 +286,7 @@ public class CameraController : MonoBehaviour
 
         // Records the shared render texture through its native pointer, passed as an int, at the
         // screen size read in Start; OnVideoSave receives the result when saving ends.
-        NatCam.StartRecording(this._onFrameEndHandler.GetRenderTexture().GetNativeTexturePtr().ToInt32(), _screenWidth, _screenHight, path, OnVideoSave, 0);
+        NatCam.StartRecording((int)this._onFrameEndHandler.GetRenderTexture().GetNativeTexturePtr().ToInt64(), _screenWidth, _screenHight, path, OnVideoSave, 0);
     }
 
     //录像结束回调

@@ -2,7 +2,7 @@
  * Applies a pinch-controlled zoom shader to the camera image and, while recording, also draws the
  * result into a shared render texture that CameraController records. Update turns changes in the
  * distance between two fingers into waveWidth and a center point, and OnRenderImage passes both to
- * the material. Both do nothing unless CameraZoomFlag is set.
+ * the material. Both do nothing unless CameraZoomFlag is set; without it the image passes through.
  */
 using System;
 using UnityEngine;
@@ -123,13 +123,15 @@ public class OnFrameEndHandler : MonoBehaviour {
         return g_RenderTexture;
     }
 
-    //删除临时纹理 -->  因为是全局单例, 所以, 在程序Stop直接删除临时纹理
-    void Stop()
+    //删除临时纹理 -->  因为是全局单例, 所以, 在销毁时释放临时纹理并置空, 下次 Start 重新创建; 材质同时销毁
+    void OnDestroy()
     {
         if (g_RenderTexture != null)
         {
             RenderTexture.ReleaseTemporary(g_RenderTexture);
+            g_RenderTexture = null;
         }
+        Destroy(m_WaveMaterial);
     }
 
     //OnRenderImage函数会在所有的不透明和透明的Pass执行完毕后被调用，以此来实现对场景最终的屏幕特效。
@@ -139,13 +141,16 @@ public class OnFrameEndHandler : MonoBehaviour {
     // dest：目标纹理，如果为null则会直接将结果输出到屏幕上
     void OnRenderImage(RenderTexture src, RenderTexture dest)
     {
+        // With no zoom, the image is passed through unchanged.
         if (waveShader == null || m_WaveMaterial == null)
         {
+            Graphics.Blit(src, dest);
             return;
         }
 
         if (!this.CameraZoomFlag)
         {
+            Graphics.Blit(src, dest);
             return;
         }
 

@@ -280,6 +280,7 @@ namespace UnityEngine
         WWW(string url, byte[] cached) { this.url = url; data = cached; done = true; }
 
         public override bool keepWaiting { get { return !done; } }
+        public bool isDone { get { return done; } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done ? data : new byte[0]; } }
 
@@ -454,6 +455,11 @@ namespace UnityEngine
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            if (!Coroutines.AtEndOfFrame)
+            {
+                Debug.LogError("ReadPixels was called to read pixels from system frame buffer, while not inside drawing frame.");
+                return;
+            }
             // The screen is a blank opaque black frame; copy the part of it that exists into the texture.
             int sx = (int)source.x, sy = (int)source.y, sw = (int)source.width, sh = (int)source.height;
             int x0 = Math.Max(sx, 0), y0 = Math.Max(sy, 0);
@@ -550,6 +556,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
+        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
         public static void SetRenderTarget(RenderTexture rt) { }
     }

@@ -221,7 +221,8 @@ namespace UnityEngine
     internal static class Coroutines
     {
         internal static readonly List<Coroutine> All = new List<Coroutine>();
-        private static bool _endOfFrame;
+        /// <summary>True while end-of-frame coroutines run, after rendering: the screen can be read.</summary>
+        internal static bool AtEndOfFrame;
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -269,10 +270,10 @@ namespace UnityEngine
 
         internal static void Resume(bool endOfFrame)
         {
-            _endOfFrame = endOfFrame;
+            AtEndOfFrame = endOfFrame;
             foreach (var c in All.ToList())
                 if (!c.Done && Ready(c, endOfFrame)) Advance(c);
-            _endOfFrame = false;
+            AtEndOfFrame = false;
         }
 
         private static void Advance(Coroutine c)
@@ -311,7 +312,7 @@ namespace UnityEngine
                 }
                 c.Waiting = y;
                 c.YieldFrame = Time.frameCount;
-                c.YieldedAtEndOfFrame = _endOfFrame;
+                c.YieldedAtEndOfFrame = AtEndOfFrame;
                 if (y is WaitForSeconds w) c.ResumeAt = Time.time + w.m_Seconds;
                 return;
             }

@@ -106,7 +106,7 @@ namespace NatCamU.Examples
                 {
                     IntPtr texture = _onFrameEndHandler.GetRenderTexture().GetNativeTexturePtr();
 
-                    long streaming = texture.ToInt32();
+                    long streaming = texture.ToInt64();
 
 
                     // A pointer value of zero or less is not passed on.
@@ -187,11 +187,12 @@ namespace NatCamU.Examples
 
                 byte[] bundle_bytes = bundledata.bytes;
                 // Pinning keeps the byte array in place while the native side reads the package
-                // through pObject.
+                // through pObject; the item made, it is let go.
                 GCHandle hObject = GCHandle.Alloc(bundle_bytes, GCHandleType.Pinned);
                 IntPtr pObject = hObject.AddrOfPinnedObject();
 
                 yield return FaceunityWorker.fu_CreateItemFromPackage(pObject, bundle_bytes.Length);
+                hObject.Free();
 
                 int itemid = FaceunityWorker.fu_getItemIdxFromPackage();
                 // The new id goes into the next free slot and the whole filled prefix is sent, so
