@@ -4,7 +4,7 @@
  * downloads, async and sync loads from a local file, and a cached download. Most of them fire
  * OnReClearEffected before they instantiate, so listeners can remove the previous effect. Start
  * and stop calls share IsLoadingFilter and IsloadingRes, and the async file loader also compares
- * _lastPath, so a load that finishes after a newer request does not instantiate. CurrentObj is set
+ * _lastPath, so a load that finishes after a newer request neither instantiates nor reports. CurrentObj is set
  * to null when a load finishes, so stop calls destroy only an effect from a load that is still
  * running.
  */
@@ -128,10 +128,12 @@ public class LoadAssetBundle : MonoBehaviour
         WWW curWWW = new WWW(path);
         yield return curWWW;
 
-        // On a download error nothing is reported to the host; only the loading flag is reset.
+        // On a download error the host gets "0" and the request is released.
         if (curWWW.error != null)
         {
             IsloadingRes = false;
+            DllImportHelper.FilterEffectLoadingStatus("0", path);
+            curWWW.Dispose();
             yield break;
         }
 
@@ -210,16 +212,18 @@ public class LoadAssetBundle : MonoBehaviour
 
             if (curAssetBundle == null)
             {
-                IsloadingRes = false;
-                IsLoadingFilter = false;
-
-                // A failure is reported only when this path is still the newest request; e.g. if A
-                // is requested, then B, and A then fails, nothing is sent for A.
+                // A failure is reported, and the flags reset, only when this path is still the
+                // newest request; e.g. if A is requested, then B, and A then fails, nothing is sent
+                // for A and B's load goes on.
                 if (_lastPath == path)
                 {
+                    IsloadingRes = false;
+                    IsLoadingFilter = false;
                     DllImportHelper.FilterEffectLoadingStatus("0", path);
                 }
 
+                // The failed request is not kept, so a later call for this path loads it afresh.
+                CurAssetBundleSet.Remove(path);
                 Debug.Log("Failed to load AssetBundle!");
                 yield break;
             }
@@ -258,8 +262,13 @@ public class LoadAssetBundle : MonoBehaviour
             }
         }
 
-        // Unlike the null-bundle branch, this report is sent even when the path is no longer the
-        // newest request.
+        // As in the null-bundle branch, a load that is no longer the newest request ends here,
+        // leaving the report, the flags and the newer load to that request.
+        if (_lastPath != path)
+        {
+            yield break;
+        }
+
         if (this.CurrentObj != null)
         {
             //filter为ture,再继续执行.
@@ -363,13 +372,17 @@ public class LoadAssetBundle : MonoBehaviour
     //页面关闭时,停止所有下载协程.
     public void CancelCurrentLoadEffectCor()
     {
-        // Stops the by-name loader, frees the pending WWW and its bundle, and destroys CurrentObj
+        // Stops the by-name loader, frees the pending WWW and any bundle it has, and destroys CurrentObj
         // if an instance is still referenced.
         StopCoroutine("LoadALLGameObject");
 
         if(_curWWW != null)
         {
-            _curWWW.assetBundle.Unload(false);
+            // A download still under way has no bundle yet.
+            if (_curWWW.isDone && _curWWW.assetBundle != null)
+            {
+                _curWWW.assetBundle.Unload(false);
+            }
             _curWWW.Dispose();
             _curWWW = null;
         }
@@ -391,6 +404,13 @@ public class LoadAssetBundle : MonoBehaviour
         // cached bundle instead of downloading it again.
         WWW w = WWW.LoadFromCacheOrDownload(path, UtilHelper.AssetbundleVersion);
         yield return w;
+
+        // A failed download, or one that is not a bundle, is released and ends here.
+        if (w.error != null || w.assetBundle == null)
+        {
+            w.Dispose();
+            yield break;
+        }
 
         AssetBundle curBundleObj = w.assetBundle;
         AssetBundleRequest obj = curBundleObj.LoadAssetAsync(objName, typeof(GameObject));
