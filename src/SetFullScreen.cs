@@ -1,6 +1,7 @@
 /*
  * On Awake, turns off full-screen mode for two device model substrings; on any other device it
- * halves the resolution in windowed mode, e.g. 1080x1920 becomes 540x960.
+ * sets half the display's resolution in windowed mode, e.g. 1080x1920 becomes 540x960, however
+ * often it runs.
  */
 using UnityEngine;
 using System;
@@ -20,7 +21,7 @@ public class SetFullScreen : MonoBehaviour {
         }
         else
         {
-            Screen.SetResolution(Screen.width / 2, Screen.height / 2, false);
+            Screen.SetResolution(Screen.currentResolution.width / 2, Screen.currentResolution.height / 2, false);
         }
     }
 }

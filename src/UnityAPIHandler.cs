@@ -91,13 +91,15 @@ public class UnityAPIHandler : MonoBehaviour
 
     public bool IsAutoFlashOff = false; //自动关闭
 
+    public bool IsManualFlashOn = false; //手动闪光灯, 与自动闪光灯各用各的标志位
+
     /// <summary>
     /// 后置相机手动开启或关闭闪光灯.
     /// </summary>
     public void UnityCameraManualFlashOn()
     {
         //标志位变化.
-        IsAutoFlashOff = !IsAutoFlashOff; //自动切换.
+        IsManualFlashOn = !IsManualFlashOn; //自动切换.
 
         if (_cameraController == null)
         {
@@ -106,7 +108,7 @@ public class UnityAPIHandler : MonoBehaviour
 
         if (_cameraController != null)
         {
-            _cameraController.CameraManualFlashButton(IsAutoFlashOff);
+            _cameraController.CameraManualFlashButton(IsManualFlashOn);
         }
     }
 
@@ -345,7 +347,8 @@ public class UnityAPIHandler : MonoBehaviour
                 if (!SystemInfo.deviceModel.Contains("ONEPLUS")
                     && !SystemInfo.deviceModel.Contains("LENOVO"))
                 {
-                    Screen.SetResolution(Screen.width / 2, Screen.height / 2, false);
+                    // Half of the display's own size, so a repeated call does not halve it again.
+                    Screen.SetResolution(Screen.currentResolution.width / 2, Screen.currentResolution.height / 2, false);
                 }
                 else
                 {

@@ -71,6 +71,8 @@ namespace UnityEngine
         public static int width { get; internal set; } = 720;
         public static int height { get; internal set; } = 1280;
         public static bool fullScreen { get; set; } = true;
+        /// <summary>The display's own size, which SetResolution does not change.</summary>
+        public static Resolution currentResolution { get; internal set; } = new Resolution { width = 720, height = 1280 };
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -78,6 +80,12 @@ namespace UnityEngine
             Screen.height = height;
             fullScreen = fullscreen;
         }
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
     }
 
     public static class SystemInfo

@@ -56,6 +56,7 @@ namespace UnityEngine
             Screen.width = 720;
             Screen.height = 1280;
             Screen.fullScreen = true;
+            Screen.currentResolution = new Resolution { width = 720, height = 1280 };
             StreamingAssetsPath = System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
             ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
             DeviceModel = "Stand-in Phone";
