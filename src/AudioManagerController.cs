@@ -1,6 +1,6 @@
 /*
  * Plays named sound effects, each on its own child GameObject with an AudioSource that is
- * destroyed once the clip's length has passed. GetInStance gives one shared instance. SoundPlay
+ * destroyed once the clip's length has passed, unless it loops. GetInStance gives one shared instance. SoundPlay
  * loads a clip from Resources or from an asset bundle under StreamingAssets. AudioDictionary
  * counts the running plays of each name so repeats can be capped by MaxAudioCount. PlayClip starts
  * a sound, and PlayClipEnd and PlayClipEndDestroy undo the count and the GameObject after the
@@ -77,8 +77,8 @@ public class AudioManagerController : MonoBehaviour {
                     break;
                 case LoadResourceType.AssetBundleLocalRes:
                     // The bundle load runs in a coroutine, so the returned clip is null here and
-                    // the sound starts some frames later.
-                    GetAudioClip(audioName, 1f, LoadResourceType.AssetBundleLocalRes, true);
+                    // the sound starts some frames later, looping only if the caller asked.
+                    GetAudioClip(audioName, 1f, LoadResourceType.AssetBundleLocalRes, loop);
                     break;
                 case LoadResourceType.AssetBundleServerRes:
 
@@ -171,9 +171,11 @@ public class AudioManagerController : MonoBehaviour {
         GameObject audioOBJ = new GameObject(audioName);
         audioOBJ.transform.parent = transform;
         AudioSource audio = audioOBJ.AddComponent<AudioSource>();
-        // Destruction is timed by one clip length even when loop is true, so a looping sound also
-        // ends after one pass.
-        StartCoroutine(PlayClipEndDestroy(audioClip, audioOBJ));
+        // Destruction is timed by one clip length; a looping sound plays on until SoundStop.
+        if (!loop)
+        {
+            StartCoroutine(PlayClipEndDestroy(audioClip, audioOBJ));
+        }
         audio.pitch = 1f; // 声波的频率为1s播放1
         audio.volume = volume;
         audio.clip = audioClip;

@@ -60,7 +60,8 @@ public class FPSBehaviour : MonoBehaviour
 			_lastInterval = Time.realtimeSinceStartup;
 		}
 
-		if (_fps < LimitPFS)
+		// _fps stays 0 until the first interval has been measured.
+		if (_fps > 0 && _fps < LimitPFS)
 		{
 			_isCheck = true;
 		}

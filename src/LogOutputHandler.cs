@@ -48,5 +48,6 @@ public class LogOutputHandler : MonoBehaviour
     {
         WWW sendLog = new WWW(url);
         yield return sendLog;
+        sendLog.Dispose();
     }
 }
