@@ -2,6 +2,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Example;
 using NatCamU.Core;
 using NatCamU.Core.UI;
@@ -92,6 +94,7 @@ namespace BluChat.Tests
 
             Assert.Equal(Switch.Off, NatCam.Camera.TorchMode);
             Assert.Equal(1, Count("activity: NativeReturnPhotoPath " + path));
+            Assert.DoesNotContain(Lines, l => l.Contains("ReadPixels"));
             using (SKBitmap photo = SKBitmap.Decode(path))
             {
                 Assert.Equal(Screen.width, photo.Width);
@@ -165,6 +168,8 @@ namespace BluChat.Tests
 
             Host.Execute("UnityAPIHandler UnityCameraManualFlashOn");
             Assert.Equal(Switch.On, NatCam.Camera.TorchMode);
+            Host.Execute("UnityAPIHandler UnityFlashOn");
+            Assert.Equal(2, Count("activity: NativeChangeFlashOnStatus 1"));
             Host.Execute("UnityAPIHandler UnityCameraManualFlashOn");
             Assert.Equal(Switch.Off, NatCam.Camera.TorchMode);
         }
@@ -292,7 +297,12 @@ namespace BluChat.Tests
             Assert.NotNull(first);
             Assert.Equal(1, Count("activity: NativeFilterEffectLoadingStatus 1 " + local));
 
-            Host.Execute("UnityAPIHandler UnitySelectServerEffect " + server);
+            // The app stops the older load's coroutine with "0" and asks for another effect while
+            // the older one is still loading; the newer one is shown.
+            Send("UnitySelectLocalEffect", "mark_effect");
+            Player.Step();
+            Send("UnityStopEffectCoroutine", "0");
+            Send("UnitySelectServerEffect", server);
             Player.Run(0.2f);
             Assert.Equal(1, Count("activity: NativeFilterEffectLoadingStatus 1 " + server));
             Assert.True(first == null);
@@ -321,6 +331,38 @@ namespace BluChat.Tests
             Host.Execute("UnityAPIHandler UnitySelectLocalEffect mark_effect");
             Player.Run(0.2f);
             Assert.Single(UnityEngine.Object.FindObjectsOfType<MarkBehaviour>());
+
+            // A server effect that failed loads once its file is there.
+            string late = Path.Combine(_dir, "late_effect");
+            Host.Execute("UnityAPIHandler UnitySelectServerEffect " + late);
+            Player.Run(0.2f);
+            File.Copy(Path.Combine(Player.StreamingAssetsPath, "Android", "mark_effect"), late);
+            Host.Execute("UnityAPIHandler UnitySelectServerEffect " + late);
+            Player.Run(0.2f);
+            Assert.Equal(1, Count("activity: NativeFilterEffectLoadingStatus 1 " + late));
+        }
+
+        [Fact]
+        public void ADownloadUnderWayCanBeCancelled()
+        {
+            StartCamera();
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                LoadAssetBundle loader = LoadAssetBundle.GetInStance();
+                loader.IsloadingRes = true;
+                UnityEngine.Object.FindObjectOfType<LoadEffectBehaviour>().LoadEffectObj("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/mark_effect");
+                Player.Step();
+
+                loader.CancelCurrentLoadEffectCor();
+                Player.Step();
+                Assert.Empty(UnityEngine.Object.FindObjectsOfType<MarkBehaviour>());
+            }
+            finally
+            {
+                silent.Stop();
+            }
         }
 
         [Fact]
@@ -337,6 +379,8 @@ namespace BluChat.Tests
             Assert.Equal(360, Screen.width);
             Assert.Equal(640, Screen.height);
             Assert.False(Screen.fullScreen);
+            Host.Execute("UnityAPIHandler UnitySetScreenResolution 1");
+            Assert.Equal(360, Screen.width);
 
             Player.DeviceModel = "ONEPLUS A6000";
             Screen.fullScreen = true;
@@ -348,7 +392,7 @@ namespace BluChat.Tests
 
             Player.DeviceModel = "Pixel";
             Build("Screen", go => go.AddComponent<SetFullScreen>());
-            Assert.Equal(180, Screen.width);
+            Assert.Equal(360, Screen.width);
         }
     }
 }
