@@ -134,6 +134,11 @@ public class AttachBasicExpressionEffectExt_3_Behaviour : MonoBehaviour
 					EffectFlagSet[2] = true;
 
 					PlayAnimation (AnimationMouthDimple, "Open", AnimSpeed, WrapMode.Default);
+
+					if (IsOneTimeMouthDimple) 
+					{
+						Invoke ("SetDisableMouthDimpleEffectObj", MouthDimpleEffectTime);
+					}
 				}
 			};
 			if(IsOneTimeMouthDimple == false)

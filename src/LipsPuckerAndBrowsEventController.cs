@@ -32,7 +32,7 @@ public class LipsPuckerAndBrowsEventController : MonoBehaviour
                 AddEventListener(value1, value2, value3, value4, TriggerActions.Open);
             }
         }
-        else if (value1 < MinLimit || (value2 < MinLimit && (value3 < MinLimit || value4 < MinLimit)))
+        else if ((value1 < MinLimit && value2 < MinLimit) || (value3 < MinLimit && value4 < MinLimit))
         {
             CurrentTriggerStatus = TriggerStatus.End;
 

@@ -141,11 +141,11 @@ namespace BluChat.Tests
             List<string> seen = Actions(withBrows.Concat(all).ToArray());
 
             foreach (dynamic c in withBrows)
-                foreach (float[] v in Steps("0333 8333 0333 3838 3033 3883 3003")) c.InsertData(v[0], v[1], v[2], v[3]);
+                foreach (float[] v in Steps("0033 8333 3838 3300 8383 0333 0033")) c.InsertData(v[0], v[1], v[2], v[3]);
             foreach (dynamic c in all)
                 foreach (float[] v in Steps("0033 8383 0033 3388 0303 8833 3300")) c.InsertData(v[0], v[1], v[2], v[3]);
 
-            Assert.Equal(Each(withBrows, "Close", "Open", "Close").Concat(Each(all, "Close", "Open", "Close")), seen);
+            Assert.Equal(Each(withBrows, "Close", "Open", "Close", "Open", "Close").Concat(Each(all, "Close", "Open", "Close")), seen);
         }
 
         [Fact]
@@ -321,6 +321,10 @@ namespace BluChat.Tests
             Assert.True(dimple.IsPlaying("Open"));
             Player.Run(2.1f);
             Assert.DoesNotContain(mouthSet.Concat(sneerSet), o => o.activeSelf);
+            Set(data, 0f, 27);
+            dimple.Stop();
+            Set(data, 0.8f, 27);
+            Assert.True(dimple.IsPlaying("Open"));
         }
 
         [Fact]
