@@ -126,10 +126,10 @@ public class CatEarBootBehaviour : MonoBehaviour
             {
                 // 获取人脸数量，返回-1表示未加载特效道具，返回0表示加载了道具但尚未检测到人脸，返回1表示检测到一个人脸，检测到几张脸返回几
                 trackCount = FaceunityWorker.fu_IsTracking();
-                // Every nonzero result takes this branch. Zero shows TipText[0] and clears
-                // _isFirstTryOther, so a face that returns before any expression is recorded gets
-                // a newly drawn random tip.
-                if (trackCount != 0)
+                // A tracked face takes this branch. No face (0, or -1 with no effect item loaded)
+                // shows TipText[0] and clears _isFirstTryOther and the recorded expression, so a
+                // face that returns gets a newly drawn random tip.
+                if (trackCount > 0)
                 {
                     if (_isTryOther)
                     {
@@ -173,6 +173,7 @@ public class CatEarBootBehaviour : MonoBehaviour
                 {
                     _curText.text = TipText[0];
                     _isFirstTryOther = false;
+                    _compareValue = -1;
                 }
             }
         }

@@ -118,7 +118,7 @@ public class MobDogBootBehaviour : MonoBehaviour
             {
                 // 获取人脸数量，返回-1表示未加载特效道具，返回0表示加载了道具但尚未检测到人脸，返回1表示检测到一个人脸，检测到几张脸返回几
                 trackCount = FaceunityWorker.fu_IsTracking();
-                if (trackCount != 0)
+                if (trackCount > 0)
                 {
                     // 尝试张嘴识别
                     if (!_isOpenMouth)

@@ -7,7 +7,7 @@ public class SetMaxFacePeopleCountBehaviour : MonoBehaviour
 {
     public int TotalTrackPeople = 1;
 
-    void Awake()
+    void OnEnable()
     {
         FaceunityWorker.instance.TotalTrackPeople = TotalTrackPeople;
     }

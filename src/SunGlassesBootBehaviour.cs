@@ -72,7 +72,7 @@ public class SunGlassesBootBehaviour : MonoBehaviour
                 trackCount = FaceunityWorker.fu_IsTracking();
                 // Once the latch is set, a tracked face always blanks the tip, but losing the face
                 // still brings back TipText[0].
-                if (trackCount != 0)
+                if (trackCount > 0)
                 {
                     if (!_isShowSunGlassesTip)
                     {

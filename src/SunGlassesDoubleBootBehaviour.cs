@@ -83,7 +83,7 @@ public class SunGlassesDoubleBootBehaviour : MonoBehaviour
                 trackCount = FaceunityWorker.fu_IsTracking();
                 // Once the latch is set, a tracked face always blanks the tip, but losing the face
                 // still restores TipText[0].
-                if (trackCount != 0)
+                if (trackCount > 0)
                 {
                     if (!_isShowSunGlassesTip)
                     {

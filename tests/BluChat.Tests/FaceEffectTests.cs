@@ -262,6 +262,13 @@ namespace BluChat.Tests
 
             Set(data, 0.8f, 21);
             int tip = random.IndexOf(text.text);
+            // Another expression, then the face goes and comes back: an expression is asked for again.
+            Pulse(data, tip == 0 ? 27 : 17);
+            Faces(tracker, 0);
+            Assert.Equal("Show your face", text.text);
+            Faces(tracker, 1);
+            tip = random.IndexOf(text.text);
+            Assert.InRange(tip, 0, 4);
             if (tip == 4) Set(tracker.m_MutiPeopleFaceInfo_0.MRotation.m_data, 0.5f, 2);
             else Set(data, 0.8f, new[] { 17, 27, 42, 39 }[tip]);
             Assert.Equal("", text.text);
@@ -408,6 +415,9 @@ namespace BluChat.Tests
             max.SetActive(false);
             Player.Run(0.1f);
             Assert.Equal(new[] { true, false, true, false, true, false }, Shown(props));
+            max.SetActive(true);
+            Player.Run(0.1f);
+            Assert.DoesNotContain(false, Shown(props));
         }
 
         [Fact]
