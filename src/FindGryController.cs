@@ -18,7 +18,7 @@ public class FindGryController : MonoBehaviour
         }
         if (GyroControllerObj != null)
         {
-            GyroControllerObj.enabled = IsCloseGyroController;
+            GyroControllerObj.enabled = !IsCloseGyroController;
         }
     }
 

@@ -1,5 +1,5 @@
 /*
- * Holds a GyroController, found in the scene at Start or passed in through EnableGyrocontroller,
+ * Holds a GyroController, passed in through EnableGyrocontroller or else found in the scene at Start,
  * and enables it again when this object is destroyed.
  */
 using UnityEngine;
@@ -11,7 +11,10 @@ public class LookAtCam : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        _gyroController = FindObjectOfType<GyroController>();
+        if (_gyroController == null)
+        {
+            _gyroController = FindObjectOfType<GyroController>();
+        }
     }
 
     public void EnableGyrocontroller(GyroController gyr)

@@ -7,6 +7,14 @@ public class MarkBehaviour : MonoBehaviour
     public bool IsReFixPostion = true;
 
     private GyroController _gyroController;
+    // The position the object starts with, kept as the offset from the spot in front of the camera.
+    private Vector3 _offset;
+
+    void Awake()
+    {
+        _offset = this.transform.position;
+    }
+
     // Use this for initialization
     void OnEnable ()
     {
@@ -19,7 +27,7 @@ public class MarkBehaviour : MonoBehaviour
 
             if (_gyroController != null)
             {
-                this.transform.position = _gyroController.transform.position + _gyroController.transform.forward*DistanceY + this.transform.position;
+                this.transform.position = _gyroController.transform.position + _gyroController.transform.forward*DistanceY + _offset;
             }
         }
 	}

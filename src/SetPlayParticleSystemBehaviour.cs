@@ -7,8 +7,8 @@ using UnityEngine;
 public class SetPlayParticleSystemBehaviour : MonoBehaviour
 {
     private ParticleSystem[] _partSet;
-    // Use this for initialization
-    void Start()
+    // Use this for initialization; Awake runs before the first OnEnable.
+    void Awake()
     {
         // Collected once and cached; children added later are not included.
         if (_partSet == null)

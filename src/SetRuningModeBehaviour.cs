@@ -7,8 +7,8 @@ public class SetRuningModeBehaviour : MonoBehaviour
 {
     public float DelayTime = 1f;
 
-    //此功能要使用beatific需要使用Awake来处理，afterscene也会调用载入faceunity，导致拍摄失败
-    void Awake()
+    //此功能要使用beatific需要使用OnEnable(与Awake同时, 且每次启用都会)来处理，afterscene也会调用载入faceunity，导致拍摄失败
+    void OnEnable()
     {
         DelaySet();
     }

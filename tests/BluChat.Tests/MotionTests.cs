@@ -169,7 +169,7 @@ namespace BluChat.Tests
 
             GameObject effect = Build("Effect", go =>
             {
-                go.AddComponent<FindGryController>();
+                go.AddComponent<FindGryController>().IsCloseGyroController = true;
                 go.AddComponent<LookAtCam>();
             });
             Player.Step();
@@ -197,6 +197,9 @@ namespace BluChat.Tests
                 go.transform.position = new Vector3(0.5f, 0, 0);
                 go.AddComponent<MarkBehaviour>().DistanceY = 5;
             });
+            Near(new Vector3(0.5f, 1, 5), mark.transform.position);
+            mark.SetActive(false);
+            mark.SetActive(true);
             Near(new Vector3(0.5f, 1, 5), mark.transform.position);
         }
 

@@ -134,12 +134,14 @@ namespace BluChat.Tests
         }
 
         [Fact]
-        public void RuningModeIsSetAtAwakeAndResetWhenDisabled()
+        public void RuningModeIsSetWhenEnabledAndResetWhenDisabled()
         {
             GameObject beauty = Build("Beauty", go => go.AddComponent<SetRuningModeBehaviour>());
             Assert.Equal(1, FaceunityWorker.RuningMode);
             beauty.SetActive(false);
             Assert.Equal(2, FaceunityWorker.RuningMode);
+            beauty.SetActive(true);
+            Assert.Equal(1, FaceunityWorker.RuningMode);
         }
 
         [Fact]
