@@ -108,7 +108,7 @@ public class GetFaceIsTrackingBehaviour : MonoBehaviour {
 					SetActiveObj(BeautyObj,false);
 				}
 				
-				if(_isBusyNone == true)
+				if(_isBusyNone == false)
 				{
 					_isBusyNone = true;
 					FrogGetMutilPeopleFaceIdBehaviour.FaceId = 0;

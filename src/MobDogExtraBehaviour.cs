@@ -102,12 +102,15 @@ public class MobDogExtraBehaviour : MonoBehaviour
                 // 点烟
                 PlayAnimation(CigarAnimation, "Action_CigarFireOn", CigarSpeed);
                 // After 0.2 s of the fire-on clip, StartToHold cross-fades into the looping hold
-                // clip; the sad-end event then replaces whichever clip is playing with fire-off.
+                // clip; the sad-end event then replaces whichever clip is playing with fire-off
+                // and cancels a hold still pending.
                 Invoke("StartToHold", 0.2F);
             };
 
             _mobDogEventController.OnSadEndStatused += delegate (System.Object s, EventArgs t)
             {
+                // A hold still pending from a sad start under 0.2 s ago is not to follow fire-off.
+                CancelInvoke("StartToHold");
                 PlayAnimation(CigarAnimation, "Action_CigarFireOff", CigarSpeed);
             };
 
@@ -159,6 +162,10 @@ public class MobDogExtraBehaviour : MonoBehaviour
         if (obj)
         {
             obj.SetActive(isActive);
+        }
+        else
+        {
+            return;
         }
 
         if (!isSubParticleSystem)

@@ -101,7 +101,7 @@ public class SetBlendShapeWeightBehaviour : MonoBehaviour {
 
     private void SetBlendShapeExpression()
     {
-        if (blendShapeCount > 1)
+        if (blendShapeCount > 0)
         {
             for (int i = 0 ; i < blendShapeCount ; i++)
             {

@@ -46,6 +46,7 @@ public class SunGlassesItweenChangeColorBehaviour : MonoBehaviour {
         _ht.Add("from", Sprite.color);
         _ht.Add("to", TargetColor);
         _ht.Add("time", Time);
+        _ht.Add("easetype", EaseType);
         // iTween sends this message to the tweened GameObject by default, so this component has to
         // sit on the same GameObject as Sprite to receive it.
         _ht.Add("onupdate", "OnColorUpdated");
@@ -59,6 +60,7 @@ public class SunGlassesItweenChangeColorBehaviour : MonoBehaviour {
         _ht.Add("from", TargetColor);
         _ht.Add("to", OriColor);
         _ht.Add("time", Time);
+        _ht.Add("easetype", EaseType);
         _ht.Add("onupdate", "OnColorUpdated");
         iTween.ValueTo(Sprite.gameObject, _ht);
     }

@@ -53,7 +53,13 @@ public class TouchControlBehaviour : MonoBehaviour
 
         if (Input.touchCount > 1)
         {
-            if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
+            // A new pinch takes its first positions as the baseline, as OnFrameEndHandler does.
+            if (Input.GetTouch(1).phase == TouchPhase.Began)
+            {
+                _lastPosition0 = Input.GetTouch(0).position;
+                _lastPosition1 = Input.GetTouch(1).position;
+            }
+            else if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
             {
                 Vector2 currentPosition0 = Input.GetTouch(0).position;
                 Vector2 currentPosition1 = Input.GetTouch(1).position;
