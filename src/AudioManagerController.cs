@@ -1,10 +1,10 @@
 /*
  * Plays named sound effects, each on its own child GameObject with an AudioSource that is
- * destroyed once the clip's length has passed, unless it loops. GetInStance gives one shared instance. SoundPlay
- * loads a clip from Resources or from an asset bundle under StreamingAssets. AudioDictionary
- * counts the running plays of each name so repeats can be capped by MaxAudioCount. PlayClip starts
- * a sound, and PlayClipEnd and PlayClipEndDestroy undo the count and the GameObject after the
- * clip's length.
+ * destroyed once the clip's length has passed, unless it loops. GetInStance gives one shared
+ * instance. SoundPlay loads a clip from Resources or from an asset bundle under StreamingAssets.
+ * AudioDictionary counts the running plays of each name so repeats can be capped by MaxAudioCount.
+ * PlayClip starts a sound, and PlayClipEnd and PlayClipEndDestroy undo the count and the
+ * GameObject after the clip's length.
  */
 using UnityEngine;
 using System.Collections;

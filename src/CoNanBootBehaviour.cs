@@ -43,12 +43,12 @@ public class CoNanBootBehaviour : MonoBehaviour
         {
             // A plain yielded value waits one frame.
             yield return 5;
-            // A frame that resumes after the component was disabled leaves the blanked tip as it is.
+            // A frame that resumes after the component was disabled leaves the blanked tip alone.
             if (_curText != null && this.enabled)
             {
                 // 获取人脸数量，返回-1表示未加载特效道具，返回0表示加载了道具但尚未检测到人脸，返回1表示检测到一个人脸，检测到几张脸返回几
                 trackCount = FaceunityWorker.fu_IsTracking();
-                // A tracked face clears the tip; no face (0, or -1 with no effect item) shows TipText[0].
+                // A tracked face clears the tip; no face (0, or -1 with no item) shows TipText[0].
                 if (trackCount > 0)
                 {
                     _curText.text = string.Empty;

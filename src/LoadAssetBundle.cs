@@ -4,9 +4,9 @@
  * downloads, async and sync loads from a local file, and a cached download. Most of them fire
  * OnReClearEffected before they instantiate, so listeners can remove the previous effect. Start
  * and stop calls share IsLoadingFilter and IsloadingRes, and the async file loader also compares
- * _lastPath, so a load that finishes after a newer request neither instantiates nor reports. CurrentObj is set
- * to null when a load finishes, so stop calls destroy only an effect from a load that is still
- * running.
+ * _lastPath, so a load that finishes after a newer request neither instantiates nor reports.
+ * CurrentObj is set to null when a load finishes, so stop calls destroy only an effect from a load
+ * that is still running.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -372,8 +372,8 @@ public class LoadAssetBundle : MonoBehaviour
     //页面关闭时,停止所有下载协程.
     public void CancelCurrentLoadEffectCor()
     {
-        // Stops the by-name loader, frees the pending WWW and any bundle it has, and destroys CurrentObj
-        // if an instance is still referenced.
+        // Stops the by-name loader, frees the pending WWW and any bundle it has, and destroys
+        // CurrentObj if an instance is still referenced.
         StopCoroutine("LoadALLGameObject");
 
         if(_curWWW != null)

@@ -1,6 +1,6 @@
 /*
- * Holds a GyroController, passed in through EnableGyrocontroller or else found in the scene at Start,
- * and enables it again when this object is destroyed.
+ * Holds a GyroController, passed in through EnableGyrocontroller or else found in the scene at
+ * Start, and enables it again when this object is destroyed.
  */
 using UnityEngine;
 

@@ -123,7 +123,7 @@ public class OnFrameEndHandler : MonoBehaviour {
         return g_RenderTexture;
     }
 
-    //删除临时纹理 -->  因为是全局单例, 所以, 在销毁时释放临时纹理并置空, 下次 Start 重新创建; 材质同时销毁
+    //删除临时纹理 -->  因为是全局单例, 所以, 销毁时释放并置空, 下次 Start 重新创建; 材质同时销毁
     void OnDestroy()
     {
         if (g_RenderTexture != null)

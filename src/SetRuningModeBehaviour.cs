@@ -7,7 +7,7 @@ public class SetRuningModeBehaviour : MonoBehaviour
 {
     public float DelayTime = 1f;
 
-    //此功能要使用beatific需要使用OnEnable(与Awake同时, 且每次启用都会)来处理，afterscene也会调用载入faceunity，导致拍摄失败
+    //此功能要使用beatific需要使用OnEnable来处理(首次与Awake同时, 之后每次启用)，afterscene也会调用载入faceunity，导致拍摄失败
     void OnEnable()
     {
         DelaySet();

@@ -352,7 +352,8 @@ namespace BluChat.Tests
             {
                 LoadAssetBundle loader = LoadAssetBundle.GetInStance();
                 loader.IsloadingRes = true;
-                UnityEngine.Object.FindObjectOfType<LoadEffectBehaviour>().LoadEffectObj("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/mark_effect");
+                string url = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/mark_effect";
+                UnityEngine.Object.FindObjectOfType<LoadEffectBehaviour>().LoadEffectObj(url);
                 Player.Step();
 
                 loader.CancelCurrentLoadEffectCor();
