@@ -56,7 +56,7 @@ public class AttachBasicExpressionEffectBehaviour : MonoBehaviour
 
 	private void SetEventListener()
 	{
-		if ((bool)_basicExpressionEventController)
+		if (_basicExpressionEventController)
 		{
 			_basicExpressionEventController.OnBrowsStartStatused += delegate
 			{
@@ -162,7 +162,7 @@ public class AttachBasicExpressionEffectBehaviour : MonoBehaviour
 
 	private void SetDisableBrowsEffectObj()
 	{
-		if ((bool)BrowsEffectObj)
+		if (BrowsEffectObj)
 		{
 			SetObjActive(BrowsEffectObj, false);
 		}
@@ -171,7 +171,7 @@ public class AttachBasicExpressionEffectBehaviour : MonoBehaviour
 
 	private void SetDisableLipsPuckerEffectObj()
 	{
-		if ((bool)LipsPuckerEffectObj)
+		if (LipsPuckerEffectObj)
 		{
 			SetObjActive(LipsPuckerEffectObj, false);
 		}
@@ -180,7 +180,7 @@ public class AttachBasicExpressionEffectBehaviour : MonoBehaviour
 
 	private void SetDisableMouthDimpleEffectObj()
 	{
-		if ((bool)MouthDimpleEffectObj)
+		if (MouthDimpleEffectObj)
 		{
 			SetObjActive(MouthDimpleEffectObj, false);
 		}
@@ -189,7 +189,7 @@ public class AttachBasicExpressionEffectBehaviour : MonoBehaviour
 
 	private void SetDisableMouthEffectObj()
 	{
-		if ((bool)MouthEffectObj)
+		if (MouthEffectObj)
 		{
 			SetObjActive(MouthEffectObj, false);
 		}
@@ -198,7 +198,7 @@ public class AttachBasicExpressionEffectBehaviour : MonoBehaviour
 
 	private void SetDisableSneerEffectObj()
 	{
-		if ((bool)SneerEffectObj)
+		if (SneerEffectObj)
 		{
 			SetObjActive(SneerEffectObj, false);
 		}
@@ -207,7 +207,7 @@ public class AttachBasicExpressionEffectBehaviour : MonoBehaviour
 
 	public void SetObjActive(GameObject obj, bool isActive)
 	{
-		if ((bool)obj)
+		if (obj)
 		{
 			obj.SetActive(isActive);
 		}

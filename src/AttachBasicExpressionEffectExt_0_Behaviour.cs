@@ -60,7 +60,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 
 	private void SetEventListener()
 	{
-		if ((bool)_basicExpressionEventController)
+		if (_basicExpressionEventController)
 		{
 			_basicExpressionEventController.OnBrowsStartStatused += delegate
 			{
@@ -175,7 +175,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 
 	private void SetDisableBrowsEffectObj()
 	{
-		if ((bool)BrowsEffectObj)
+		if (BrowsEffectObj)
 		{
 			SetObjActive(BrowsEffectObj, false);
 		}
@@ -184,7 +184,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 
 	private void SetDisableLipsPuckerEffectObj()
 	{
-		if ((bool)LipsPuckerEffectObj)
+		if (LipsPuckerEffectObj)
 		{
 			SetObjActive(LipsPuckerEffectObj, false);
 		}
@@ -193,7 +193,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 
 	private void SetDisableMouthDimpleEffectObj()
 	{
-		if ((bool)MouthDimpleEffectObj)
+		if (MouthDimpleEffectObj)
 		{
 			SetObjActive(MouthDimpleEffectObj, false);
 		}
@@ -202,7 +202,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 
 	private void SetDisableMouthEffectObj()
 	{
-		if ((bool)MouthEffectObj)
+		if (MouthEffectObj)
 		{
 			SetObjActive(MouthEffectObj, false);
 		}
@@ -211,7 +211,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 
 	private void SetDisableSneerEffectObj()
 	{
-		if ((bool)SneerEffectObj)
+		if (SneerEffectObj)
 		{
 			SetObjActive(SneerEffectObj, false);
 		}
@@ -220,7 +220,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 
 	public void SetObjActive(GameObject obj, bool isActive)
 	{
-		if ((bool)obj)
+		if (obj)
 		{
 			obj.SetActive(isActive);
 		}
@@ -228,7 +228,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 
 	private void PlayAnimation(Animation anim, string animName, float animSpeed, WrapMode animWrapMode = WrapMode.Default)
 	{
-		if ((bool)anim)
+		if (anim)
 		{
 			anim.CrossFade(animName, 0.01f, PlayMode.StopSameLayer);
 			anim[animName].speed = animSpeed;

@@ -60,14 +60,14 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 
 	private void SetEventListener()
 	{
-		if ((bool)_basicExpressionEventController)
+		if (_basicExpressionEventController)
 		{
 			_basicExpressionEventController.OnBrowsStartStatused += delegate
 			{
 				if (!EffectFlagSet[0])
 				{
 					EffectFlagSet[0] = true;
-					if ((bool)AnimationBrows)
+					if (AnimationBrows)
 					{
 						PlayAnimation(AnimationBrows, "Open", AnimSpeed, WrapMode.Default);
 						Invoke("SetBrowsEffectObj", BrowsEffectTime);
@@ -105,7 +105,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 				if (!EffectFlagSet[2])
 				{
 					EffectFlagSet[2] = true;
-					if ((bool)AnimationMouthDimple)
+					if (AnimationMouthDimple)
 					{
 						PlayAnimation(AnimationMouthDimple, "Action_dissolve", AnimSpeed, WrapMode.Default);
 					}
@@ -145,7 +145,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 				if (!EffectFlagSet[4])
 				{
 					EffectFlagSet[4] = true;
-					if ((bool)AnimationSneer)
+					if (AnimationSneer)
 					{
 						PlayAnimation(AnimationSneer, "Open", AnimSpeed, WrapMode.Default);
 					}
@@ -157,7 +157,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 				{
 					if (EffectFlagSet[4])
 					{
-						if ((bool)AnimationSneer)
+						if (AnimationSneer)
 						{
 							PlayAnimation(AnimationSneer, "Close", AnimSpeed, WrapMode.Default);
 						}
@@ -170,7 +170,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 
 	private void SetDisableMouthDimpleAnim()
 	{
-		if ((bool)AnimationMouthDimple)
+		if (AnimationMouthDimple)
 		{
 			PlayAnimation(AnimationMouthDimple, "Action_undissolve", AnimSpeed, WrapMode.Default);
 		}
@@ -179,7 +179,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 
 	private void SetDisableLipsPuckerEffectObj()
 	{
-		if ((bool)LipsPuckerEffectObj)
+		if (LipsPuckerEffectObj)
 		{
 			SetObjActive(LipsPuckerEffectObj, false);
 		}
@@ -188,7 +188,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 
 	private void SetDisableMouthEffectObj()
 	{
-		if ((bool)MouthEffectObj)
+		if (MouthEffectObj)
 		{
 			SetObjActive(MouthEffectObj, false);
 		}
@@ -197,7 +197,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 
 	private void SetDisableSneerEffectObj()
 	{
-		if ((bool)SneerEffectObj)
+		if (SneerEffectObj)
 		{
 			SetObjActive(SneerEffectObj, false);
 		}
@@ -211,7 +211,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 
 	public void SetObjActive(GameObject obj, bool isActive)
 	{
-		if ((bool)obj)
+		if (obj)
 		{
 			obj.SetActive(isActive);
 		}
@@ -219,7 +219,7 @@ public class AttachBasicExpressionEffectExt_1_Behaviour : MonoBehaviour
 
 	private void PlayAnimation(Animation anim, string animName, float animSpeed, WrapMode animWrapMode = WrapMode.Default)
 	{
-		if ((bool)anim)
+		if (anim)
 		{
 			anim.CrossFade(animName, 0f);
 			anim[animName].speed = animSpeed;

@@ -111,11 +111,11 @@ public class BasicExpressionEventController : MonoBehaviour
 	/// </summary>
 	private void SetEventTriggerEvent()
 	{
-		_mouthsEventController.TriggerEvent += new MouthsEventController.TriggerEventHandler(OnMouthEvent);
-		_sneerEventController.TriggerEvent += new SneerEventController.TriggerEventHandler(OnSneerEvent);
-		_browsEventController.TriggerEvent += new BrowsEventController.TriggerEventHandler (OnBrowsEvent);
-		_lipsPuckerAllEventController.TriggerEvent += new LipsPuckerAllEventController.TriggerEventHandler (OnLipsPuckerAllEvent);
-		_mouthDimpleEventController.TriggerEvent += new MouthDimpleEventController.TriggerEventHandler (OnMouthDimpleEvent);
+		_mouthsEventController.TriggerEvent += OnMouthEvent;
+		_sneerEventController.TriggerEvent += OnSneerEvent;
+		_browsEventController.TriggerEvent += OnBrowsEvent;
+		_lipsPuckerAllEventController.TriggerEvent += OnLipsPuckerAllEvent;
+		_mouthDimpleEventController.TriggerEvent += OnMouthDimpleEvent;
 	}
 
 	/// <summary>

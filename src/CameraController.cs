@@ -182,8 +182,8 @@ public class CameraController : MonoBehaviour
 
         try
         {
-            Texture2D screenShot = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false);
-            screenShot.ReadPixels(new Rect(0, 0, (int)Screen.width, (int)Screen.height), 0, 0);
+            Texture2D screenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+            screenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
             screenShot.Apply();
             byte[] bytes = screenShot.EncodeToJPG();
             screenShot.Compress(false);
@@ -222,7 +222,7 @@ public class CameraController : MonoBehaviour
 
         try
         {
-            Texture2D screenShot = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false);
+            Texture2D screenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
             screenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
             screenShot.Apply();
             byte[] bytes = screenShot.EncodeToJPG();

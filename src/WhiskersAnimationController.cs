@@ -19,14 +19,14 @@ public class WhiskersAnimationController : MonoBehaviour
 		}
 		if (_catEarEventController == null)
 		{
-			_catEarEventController = UnityEngine.Object.FindObjectOfType<CatEarEventController>();
+			_catEarEventController = FindObjectOfType<CatEarEventController>();
 		}
 		SetAnimation();
 	}
 
 	private void SetAnimation()
 	{
-		if ((bool)_catEarEventController)
+		if (_catEarEventController)
 		{
 			_catEarEventController.OnHappyStartStatused += delegate
 			{
@@ -85,7 +85,7 @@ public class WhiskersAnimationController : MonoBehaviour
 
 	private void PlayAnimation(string animName)
 	{
-		if ((bool)_animtion)
+		if (_animtion)
 		{
 			_animtion.CrossFade(animName, 0.01f);
 			_animtion[animName].speed = Speed;
@@ -94,7 +94,7 @@ public class WhiskersAnimationController : MonoBehaviour
 
 	private void PlayAnimation(string animName, float animSpeed, WrapMode animWrapMode = WrapMode.Default)
 	{
-		if ((bool)_animtion)
+		if (_animtion)
 		{
 			_animtion.CrossFade(animName, 0.01f, PlayMode.StopSameLayer);
 			_animtion[animName].speed = animSpeed;

@@ -316,7 +316,7 @@ namespace UnityEngine
             byte[] kept;
             lock (store)
                 if (store.TryGetValue(key, out kept)) return new WWW(url, kept);
-            return new WWW(url, (Action<byte[]>)(b => { lock (store) store[key] = b; }));
+            return new WWW(url, b => { lock (store) store[key] = b; });
         }
     }
 

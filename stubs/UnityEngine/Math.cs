@@ -265,7 +265,7 @@ namespace UnityEngine
         public static float PerlinNoise(float x, float y)
         {
             if (float.IsNaN(x) || float.IsNaN(y) || float.IsInfinity(x) || float.IsInfinity(y)) return 0.5f;
-            double fx = Math.Floor((double)x), fy = Math.Floor((double)y);
+            double fx = Math.Floor(x), fy = Math.Floor(y);
             double dx = x - fx, dy = y - fy;
             int xi = (int)(fx - 256.0 * Math.Floor(fx / 256.0)) & 255;
             int yi = (int)(fy - 256.0 * Math.Floor(fy / 256.0)) & 255;

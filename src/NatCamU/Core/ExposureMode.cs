@@ -8,6 +8,6 @@ namespace NatCamU.Core {
 
     [Doc(39)] public enum ExposureMode : byte {
         [Doc(40)] AutoExpose = 0,
-        [NatCamU.Core.Utilities.CoreDoc(41)] Locked = 1
+        [Doc(41)] Locked = 1
     }
 }
