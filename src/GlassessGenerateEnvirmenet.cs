@@ -11,6 +11,6 @@ public class GlassessGenerateEnvirmenet : MonoBehaviour {
             CurGameObject = Resources.Load("AssetBundle/Environment") as GameObject;
         }
         // The copy takes the prefab's own stored position and rotation.
-        Instantiate(CurGameObject, CurGameObject.gameObject.transform.position, CurGameObject.gameObject.transform.rotation);
+        Instantiate(CurGameObject, CurGameObject.transform.position, CurGameObject.transform.rotation);
     }
 }

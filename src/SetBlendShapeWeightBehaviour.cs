@@ -66,7 +66,7 @@ public class SetBlendShapeWeightBehaviour : MonoBehaviour {
                 
                 if (_curRenderer != null)
                 {
-                    _curRenderer.enabled = FaceunityWorker.isTrackerDataNew() == 0 ? false : true;
+                    _curRenderer.enabled = FaceunityWorker.isTrackerDataNew() != 0;
                 }
 
 
@@ -86,7 +86,7 @@ public class SetBlendShapeWeightBehaviour : MonoBehaviour {
 
                 if (_curRenderer != null)
                 {
-                    _curRenderer.enabled = FaceunityWorker.isTrackerDataNew() == 0 ? false : true;
+                    _curRenderer.enabled = FaceunityWorker.isTrackerDataNew() != 0;
                 }
 
                 if (FaceunityWorker.instance.m_need_blendshape_update_1 == 0)

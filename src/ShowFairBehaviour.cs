@@ -17,8 +17,7 @@ public class ShowFairBehaviour : MonoBehaviour
 
     public void IsEnableSXSS3()
     {
-        bool bIsType = true;
-        IsOn ^= bIsType;
+        IsOn ^= true;
         EnableSXSS3(IsOn);
     }
 

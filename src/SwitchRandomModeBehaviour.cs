@@ -23,7 +23,7 @@ public class SwitchRandomModeBehaviour : MonoBehaviour
         {
             if (Count == i)
             {
-                CurFrogObj = SwitchObjSet[Count].gameObject;
+                CurFrogObj = SwitchObjSet[Count];
 
                 SwitchObjSet[Count].SetActive(true);
             }
@@ -36,10 +36,6 @@ public class SwitchRandomModeBehaviour : MonoBehaviour
 
     private int RandomSwitchMode()
     {
-        int switchCount = 0;
-
-        switchCount = UnityEngine.Random.Range(0, SwitchObjSet.Count);
-
-        return switchCount;
+        return UnityEngine.Random.Range(0, SwitchObjSet.Count);
     }
 }

@@ -196,8 +196,7 @@ public class UnityAPIHandler : MonoBehaviour
     /// </summary>
     public void UnitySetAllFairParamDetails(string param)
     {
-        AllFairPram newFairPram = new AllFairPram();
-        newFairPram = JsonUtility.FromJson<AllFairPram>(param);
+        AllFairPram newFairPram = JsonUtility.FromJson<AllFairPram>(param);
 
         if (_miniCam == null)
         {

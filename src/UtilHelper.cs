@@ -88,14 +88,13 @@ public class UtilHelper
 	{
 		FaceunityWorker.instance.FocalLengthScale = focalLengthScale;
 		FaceunityWorker.fu_SetFocalLengthScale(focalLengthScale);
-        float focalLength = Mathf.Atan(0.4528302f / FaceunityWorker.instance.FocalLengthScale) * Mathf.Rad2Deg * 2;
+        float horizontalFov = Mathf.Atan(0.4528302f / FaceunityWorker.instance.FocalLengthScale) * Mathf.Rad2Deg * 2;
         //HorizontalFOV 转 VerticalFOV
-        float a = focalLength * Mathf.Deg2Rad;
-        double aAngle = System.Convert.ToDouble(a);
-        double b = 2 * System.Math.Atan(System.Math.Tan(aAngle / 2) / camera.aspect);
-        double c = Mathf.Rad2Deg * b;
-        camera.fieldOfView = (float)c;
-        Debug.LogFormat("maincam.fov:{0}", c);
+        double horizontalFovRad = horizontalFov * Mathf.Deg2Rad;
+        double verticalFovRad = 2 * System.Math.Atan(System.Math.Tan(horizontalFovRad / 2) / camera.aspect);
+        double verticalFov = Mathf.Rad2Deg * verticalFovRad;
+        camera.fieldOfView = (float)verticalFov;
+        Debug.LogFormat("maincam.fov:{0}", verticalFov);
 	}
 
 	/// <summary>

@@ -159,8 +159,7 @@ namespace NatCamU.Examples
 
             public void SetFairParamDetails(string param)
             {
-                FairParam fairParam = new FairParam();
-                fairParam = JsonUtility.FromJson<FairParam>(param);
+                FairParam fairParam = JsonUtility.FromJson<FairParam>(param);
                 // The flag chooses between the string setter with FilterName and the numeric
                 // setter with Value. For example, Name "blur_level", Value 3 and the flag false
                 // lead to fu_ItemSetParamd(item_lst[0], "blur_level", 3).
