@@ -2,7 +2,7 @@
  * Drives the camera controls the host calls into: switching cameras, auto or manual torch, saving
  * the rendered screen as a JPG, and recording video from the render texture that OnFrameEndHandler
  * fills. Start finds the scene's MiniCam and OnFrameEndHandler and prepares recording, so it must
- * run before any record call. The busy flags _isTakePhoto, _isRecordVideo and _isCanSwtichCamera
+ * run before any record call. The busy flags _isTakePhoto, _isRecordVideo and _isSwitchingCamera
  * make repeated taps do nothing until the running operation finishes. Each operation raises a
  * start event before its work and a stop event after it, and results go out through
  * DllImportHelper.
@@ -36,9 +36,9 @@ public class CameraController : MonoBehaviour
     private IEnumerator _generateFlashPhotoCor;
     private bool _isTakePhoto = false;                   //是否正在拍照
     private bool _isRecordVideo = false;                 //是否已开始录像
-    private MiniCam _minigram;      //生成 NatCam 对象
+    private MiniCam _miniCam;      //生成 NatCam 对象
     private string _photoSavePath;                  //照片路径
-    private bool _isCanSwtichCamera = false;             //是否可以切换摄像头
+    private bool _isSwitchingCamera = false;             //是否正在切换摄像头
     private bool _isCanPhotoPlayCamera = false;          //是否可以开启动画
     /// <summary>
     /// Read once in Start, and StartVideo passes them as the recording size, so a later change in
@@ -55,13 +55,13 @@ public class CameraController : MonoBehaviour
         _screenHight = Screen.height;
         _screenWidth = Screen.width;
 
-        _minigram = FindObjectOfType<MiniCam>();
+        _miniCam = FindObjectOfType<MiniCam>();
 
-        if (_minigram != null)
+        if (_miniCam != null)
         {
             // Each time MiniCam reports a loaded camera, DllImportHelper.CameraLoadingStatus is
             // called; with no MiniCam in the scene, nothing is forwarded.
-            this._minigram.OnCameraLoaded += (s, t) =>
+            this._miniCam.OnCameraLoaded += (s, t) =>
             {
                 DllImportHelper.CameraLoadingStatus();
             };
@@ -89,14 +89,14 @@ public class CameraController : MonoBehaviour
 
         // Works as a lock: further taps are ignored until SetSwitchCamera clears it
         // WaitForReturnSwitchStatus seconds later, e.g. 0.5 s with the default value.
-        if (_isCanSwtichCamera == false)
+        if (_isSwitchingCamera == false)
         {
-            _isCanSwtichCamera = true;
+            _isSwitchingCamera = true;
             OnStartSwitchCameraedEvent();
 
-            if (this._minigram)
+            if (this._miniCam)
             {
-                this._minigram.SwitchCamera();
+                this._miniCam.SwitchCamera();
             }
 
             // Invoke finds the method by its name string, so renaming SetSwitchCamera would
@@ -108,7 +108,7 @@ public class CameraController : MonoBehaviour
     private void SetSwitchCamera()
     {
         this.OnStopSwitchCameraedEvent();
-        this._isCanSwtichCamera = false;
+        this._isSwitchingCamera = false;
     }
 
     public void CameraAutoFlashButton(bool flag)

@@ -2,7 +2,7 @@
  * Swaps a pair of prop sets on a single-finger tap. Each tap hides the current entry in both
  * lists, and a frame later shows the next entry at the position the hidden one had, going back to
  * index 0 after the last. Update polls touch every frame, CanTouch picks the advance or wrap
- * coroutine, and _isCanSwitch blocks new taps until that coroutine ends. OnFirstSwitchSunGlassed
+ * coroutine, and _isSwitching blocks new taps until that coroutine ends. OnFirstSwitchSunGlassed
  * fires once, on the first accepted tap.
  */
 using UnityEngine;
@@ -20,10 +20,9 @@ public class DoubleSunGlassesSwitchBehaviour : MonoBehaviour {
     public List<GameObject> SunGlassesObj_1 = new List<GameObject>();
     public int Count;
     /// <summary>
-    /// Despite its name, this is true while a switch coroutine runs, so taps during a switch are
-    /// ignored.
+    /// True while a switch coroutine runs, so taps during a switch are ignored.
     /// </summary>
-    private bool _isCanSwitch;
+    private bool _isSwitching;
     private Vector3 _curPos_0;
     private Vector3 _curPos_1;
     private bool _isFirstSwitch;
@@ -33,8 +32,8 @@ public class DoubleSunGlassesSwitchBehaviour : MonoBehaviour {
     }
 
     void CanTouch() {
-        if (SingleTouch() && !_isCanSwitch) {
-            _isCanSwitch = true;
+        if (SingleTouch() && !_isSwitching) {
+            _isSwitching = true;
             if (!_isFirstSwitch) {
                 _isFirstSwitch = true;
                 OnFirstSwitchSunGlassedEvent();
@@ -76,7 +75,7 @@ public class DoubleSunGlassesSwitchBehaviour : MonoBehaviour {
         SunGlassesObj_1[Count].transform.position = _curPos_1;
         SunGlassesObj_1[Count].SetActive(true);
         yield return 15 * 4;
-        _isCanSwitch = false;
+        _isSwitching = false;
         StopCoroutine("WaitForSecondCor");
     }
 
@@ -93,7 +92,7 @@ public class DoubleSunGlassesSwitchBehaviour : MonoBehaviour {
         SunGlassesObj_1[Count].transform.position = _curPos_1;
         SunGlassesObj_1[Count].SetActive(true);
         yield return 15 * 4;
-        _isCanSwitch = false;
+        _isSwitching = false;
         StopCoroutine("WaitForSecondZeroCor");
     }
 

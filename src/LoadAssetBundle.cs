@@ -416,10 +416,10 @@ public class LoadAssetBundle : MonoBehaviour
         AssetBundleRequest obj = curBundleObj.LoadAssetAsync(objName, typeof(GameObject));
         yield return obj;
 
-        GameObject oj = obj.asset as GameObject;
+        GameObject prefab = obj.asset as GameObject;
 
         // The instance keeps the prefab's own position and rotation.
-        CurrentObj = Instantiate<GameObject>(oj, oj.transform.position, oj.transform.rotation);
+        CurrentObj = Instantiate<GameObject>(prefab, prefab.transform.position, prefab.transform.rotation);
 
         yield return 1;
         curBundleObj.Unload(false);
@@ -428,11 +428,11 @@ public class LoadAssetBundle : MonoBehaviour
 
     public IEnumerator LoadMainGameObject(string path)
     {
-        WWW bundle = WWW.LoadFromCacheOrDownload(path, UtilHelper.AssetbundleVersion);
-        yield return bundle;
+        WWW www = WWW.LoadFromCacheOrDownload(path, UtilHelper.AssetbundleVersion);
+        yield return www;
 
         yield return null;
-        bundle.assetBundle.Unload(false);
+        www.assetBundle.Unload(false);
     }
 
     /// <summary>
@@ -456,11 +456,11 @@ public class LoadAssetBundle : MonoBehaviour
 
             // Every asset is also stored in UtilHelper.DicAssetBundleSet under the keys "0", "1"
             // and so on, in load order.
-            AssetBundleRequest objQ = _curWWW.assetBundle.LoadAllAssetsAsync();
+            AssetBundleRequest allAssetsRequest = _curWWW.assetBundle.LoadAllAssetsAsync();
 
-            yield return objQ;
+            yield return allAssetsRequest;
 
-            UnityEngine.Object[] objSet = objQ.allAssets;
+            UnityEngine.Object[] objSet = allAssetsRequest.allAssets;
             for (int k = 0; k < objSet.Length; k++)
             {
                 UtilHelper.DicAssetBundleSet.Add(k.ToString(), objSet[k]);

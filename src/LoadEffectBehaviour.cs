@@ -58,9 +58,9 @@ public class LoadEffectBehaviour : MonoBehaviour
     public void LoadLocalEffectObj(string path, EffctType effectType = EffctType.Normal)
     {
         string Android_Path = Application.streamingAssetsPath + "/Android";
-        string ToUseServerPath = System.IO.Path.Combine(Android_Path, path);
+        string localEffectPath = System.IO.Path.Combine(Android_Path, path);
 
-        LoadAssetBundle.GetInStance().StartEffectLoadFileCor(ToUseServerPath);
+        LoadAssetBundle.GetInStance().StartEffectLoadFileCor(localEffectPath);
     }
 
     public void LoadEffectObj(string path, EffctType effectType = EffctType.Normal)

@@ -13,19 +13,19 @@ public class LoadFaceUnityBundleHaviour : MonoBehaviour
 
     public string BundleName = "TasteTheDog.bundle";
 
-    private MiniCam min;
+    private MiniCam _miniCam;
     
     void OnEnable()
     {
-        if (min == null)
+        if (_miniCam == null)
         {
-            min = FindObjectOfType<MiniCam>();
+            _miniCam = FindObjectOfType<MiniCam>();
         }
     }
 
     void OnDestroy()
     {
-        if (min != null)
+        if (_miniCam != null)
         {
         }
     }

@@ -23,18 +23,18 @@ public class RandomWind : MonoBehaviour
     void Update()
     {
 
-        var temp = Vector3.zero;
+        var windForce = Vector3.zero;
 
         if (isChecked)
         {
 
-            temp = new Vector3(Mathf.PerlinNoise(Time.time, 0) * 0.005f, 0, 0);
+            windForce = new Vector3(Mathf.PerlinNoise(Time.time, 0) * 0.005f, 0, 0);
 
         }
 
         for (var i = 0; i < springBones.Length; i++)
         {
-            springBones[i].springForce = temp;
+            springBones[i].springForce = windForce;
         }
 
     }

@@ -17,7 +17,7 @@ public class SunGlassesSwitchBehaviour : MonoBehaviour {
     /// arrives.
     /// </summary>
     public int Count;
-    private bool _isCanSwitch;
+    private bool _isSwitching;
     private Vector3 _curPos;
     private bool _isFirstSwitch;
 
@@ -26,8 +26,8 @@ public class SunGlassesSwitchBehaviour : MonoBehaviour {
     }
 
     void CanTouch() {
-        if (SingleTouch() && !_isCanSwitch) {
-            _isCanSwitch = true;
+        if (SingleTouch() && !_isSwitching) {
+            _isSwitching = true;
             if (!_isFirstSwitch) {
                 _isFirstSwitch = true;
                 OnFirstSwitchSunGlassedEvent();
@@ -63,7 +63,7 @@ public class SunGlassesSwitchBehaviour : MonoBehaviour {
         SunGlassesObj[Count].transform.position = _curPos;
         SunGlassesObj[Count].SetActive(true);
         yield return 15 * 4;
-        _isCanSwitch = false;
+        _isSwitching = false;
         StopCoroutine("WaitForSecondCor");
     }
 
@@ -77,7 +77,7 @@ public class SunGlassesSwitchBehaviour : MonoBehaviour {
         SunGlassesObj[Count].transform.position = _curPos;
         SunGlassesObj[Count].SetActive(true);
         yield return 15 * 4;
-        _isCanSwitch = false;
+        _isSwitching = false;
         StopCoroutine("WaitForSecondZeroCor");
     }
 

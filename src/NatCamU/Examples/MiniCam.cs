@@ -106,13 +106,13 @@ namespace NatCamU.Examples
                 {
                     IntPtr texture = _onFrameEndHandler.GetRenderTexture().GetNativeTexturePtr();
 
-                    long streaming = texture.ToInt64();
+                    long textureId = texture.ToInt64();
 
 
                     // A pointer value of zero or less is not passed on.
-                    if (streaming > 0)
+                    if (textureId > 0)
                     {
-                        NatCam.SetTextureId((int) streaming);
+                        NatCam.SetTextureId((int) textureId);
                     }
                 }
             }
@@ -176,12 +176,12 @@ namespace NatCamU.Examples
 
             private IEnumerator LoadItemCor()
             {
-                string catbundle = Application.streamingAssetsPath + "/face_beautification.bundle";
-                if (catbundle.Contains("://") == false)   // 针对android的路径做处理
+                string bundlePath = Application.streamingAssetsPath + "/face_beautification.bundle";
+                if (bundlePath.Contains("://") == false)   // 针对android的路径做处理
                 {
-                    catbundle = "file://" + catbundle;
+                    bundlePath = "file://" + bundlePath;
                 }
-                WWW bundledata = new WWW(catbundle);
+                WWW bundledata = new WWW(bundlePath);
                 yield return bundledata;
 
                 byte[] bundle_bytes = bundledata.bytes;
