@@ -61,7 +61,7 @@ namespace Example
             make("FaceunityWorker").AddComponent<FaceunityWorker>();
 
             GameObject faceUnityCamera = make("FaceUnityCamera");
-            faceUnityCamera.tag = "FaceUnityCamera";
+            faceUnityCamera.tag = Constants.MainCameraTag;
             faceUnityCamera.AddComponent<Camera>();
             faceUnityCamera.AddComponent<CameraController>();
             faceUnityCamera.AddComponent<OnFrameEndHandler>();

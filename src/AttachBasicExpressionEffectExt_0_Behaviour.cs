@@ -67,7 +67,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 				if (!EffectFlagSet[0])
 				{
 					EffectFlagSet[0] = true;
-					PlayAnimation(Animation, "Action_glassdown", AnimSpeed, WrapMode.Default);
+					PlayAnimation(Animation, Constants.ANIM_GlassesDown, AnimSpeed, WrapMode.Default);
 				}
 			};
 			if (!IsOneTimeBrows)
@@ -76,7 +76,7 @@ public class AttachBasicExpressionEffectExt_0_Behaviour : MonoBehaviour
 				{
 					if (EffectFlagSet[0])
 					{
-						PlayAnimation(Animation, "Action_glassup", AnimSpeed, WrapMode.Default);
+						PlayAnimation(Animation, Constants.ANIM_GlassesUp, AnimSpeed, WrapMode.Default);
 						EffectFlagSet[0] = false;
 					}
 				};

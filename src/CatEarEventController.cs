@@ -108,7 +108,7 @@ public class CatEarEventController : MonoBehaviour
     {
         if (_mainCam == null)
         {
-            _mainCam = GameObject.FindGameObjectWithTag("FaceUnityCamera").GetComponent<Camera>();
+            _mainCam = GameObject.FindGameObjectWithTag(Constants.MainCameraTag).GetComponent<Camera>();
         }
 
         UtilHelper.SetCameraFOV(_mainCam, FocalLengthScale);

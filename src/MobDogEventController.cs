@@ -105,7 +105,7 @@ public class MobDogEventController : MonoBehaviour
     {
         if (_mainCam == null)
         {
-            _mainCam = GameObject.FindGameObjectWithTag("FaceUnityCamera").GetComponent<Camera>();
+            _mainCam = GameObject.FindGameObjectWithTag(Constants.MainCameraTag).GetComponent<Camera>();
         }
 
         UtilHelper.SetCameraFOV(_mainCam, FocalLengthScale);

@@ -38,7 +38,7 @@ public class MobDogExtraBehaviour : MonoBehaviour
     /// Busy flags: set when an effect starts, cleared by its switch-off method, and tested first so
     /// events arriving while an effect runs are ignored.
     /// </summary>
-    private bool _canPlayCigar = false;
+    private bool _isCigarPlaying = false;
     private bool _isDoubtOneTime = false;
     private bool _isMouthDimpleOneTime = false;
 
@@ -59,8 +59,8 @@ public class MobDogExtraBehaviour : MonoBehaviour
         {
             _mobDogEventController.OnOpenMouthStatused += delegate (System.Object s, EventArgs t)
             {
-                if (_canPlayCigar) return;
-                _canPlayCigar = true;
+                if (_isCigarPlaying) return;
+                _isCigarPlaying = true;
                 // The cigar effect toggles its child particle systems too, unlike the doubt and
                 // dimple effects.
                 SetObjActive(MobDog_CigarParticleSystem, true, true);
@@ -84,7 +84,7 @@ public class MobDogExtraBehaviour : MonoBehaviour
                 // 戴上眼镜
                 if (GlassesAnimation)
                 {
-                    PlayAnimation(GlassesAnimation, "Action_glassdown", GlassesDownSpeed);
+                    PlayAnimation(GlassesAnimation, Constants.ANIM_GlassesDown, GlassesDownSpeed);
                 }
             };
 
@@ -93,14 +93,14 @@ public class MobDogExtraBehaviour : MonoBehaviour
                 // 摘下眼镜
                 if (GlassesAnimation)
                 {
-                    PlayAnimation(GlassesAnimation, "Action_glassup", GlassesUpSpeed);
+                    PlayAnimation(GlassesAnimation, Constants.ANIM_GlassesUp, GlassesUpSpeed);
                 }
             };
 
             _mobDogEventController.OnSadStartStatused += delegate (System.Object s, EventArgs t)
             {
                 // 点烟
-                PlayAnimation(CigarAnimation, "Action_CigarFireOn", CigarSpeed);
+                PlayAnimation(CigarAnimation, Constants.ANIM_CigarFireOn, CigarSpeed);
                 // After 0.2 s of the fire-on clip, StartToHold cross-fades into the looping hold
                 // clip; the sad-end event then replaces whichever clip is playing with fire-off
                 // and cancels a hold still pending.
@@ -111,7 +111,7 @@ public class MobDogExtraBehaviour : MonoBehaviour
             {
                 // A hold still pending from a sad start under 0.2 s ago is not to follow fire-off.
                 CancelInvoke("StartToHold");
-                PlayAnimation(CigarAnimation, "Action_CigarFireOff", CigarSpeed);
+                PlayAnimation(CigarAnimation, Constants.ANIM_CigarFireOff, CigarSpeed);
             };
 
             _mobDogEventController.OnMouthDimpleStartStatused += delegate (System.Object s, EventArgs t)
@@ -127,7 +127,7 @@ public class MobDogExtraBehaviour : MonoBehaviour
 
     private void StartToHold()
     {
-        PlayAnimation(CigarAnimation, "Action_CigarFireHold", CigarSpeed, WrapMode.Loop);
+        PlayAnimation(CigarAnimation, Constants.ANIM_CigarFireHold, CigarSpeed, WrapMode.Loop);
     }
 
     /// <summary>
@@ -137,7 +137,7 @@ public class MobDogExtraBehaviour : MonoBehaviour
     private void SetDisableMobDog_Cigar()
     {
         SetObjActive(MobDog_CigarParticleSystem, false, true);
-        _canPlayCigar = false;
+        _isCigarPlaying = false;
     }
 
     private void SetDisableMobMobDog_Doubt()

@@ -30,7 +30,7 @@ public class WhiskersAnimationController : MonoBehaviour
 		{
 			_catEarEventController.OnHappyStartStatused += delegate
 			{
-				PlayAnimation("Action_Happy", Speed, WrapMode.Loop);
+				PlayAnimation(Constants.ANIM_Happy, Speed, WrapMode.Loop);
 			};
 			_catEarEventController.OnHappyEndStatused += delegate
 			{
@@ -38,7 +38,7 @@ public class WhiskersAnimationController : MonoBehaviour
 			};
 			_catEarEventController.OnHappyLikeStartStatused += delegate
 			{
-				PlayAnimation("Action_HappyLike", Speed, WrapMode.Loop);
+				PlayAnimation(Constants.ANIM_HappyLike, Speed, WrapMode.Loop);
 			};
 			_catEarEventController.OnHappyLikeEndStatused += delegate
 			{
@@ -46,16 +46,16 @@ public class WhiskersAnimationController : MonoBehaviour
 			};
 			_catEarEventController.OnSadStartStatused += delegate
 			{
-				PlayAnimation("Action_SadLike", Speed, WrapMode.Loop);
+				PlayAnimation(Constants.ANIM_SadLike, Speed, WrapMode.Loop);
 			};
 			_catEarEventController.OnSadEndStatused += delegate
 			{
-				PlayAnimation("Action_SadEnd", Speed, WrapMode.Default);
+				PlayAnimation(Constants.ANIM_SadEnd, Speed, WrapMode.Default);
 				Invoke("SetRuningAnimFlag", StopAnimTime);
 			};
 			_catEarEventController.OnLikeStartStatused += delegate
 			{
-				PlayAnimation("Action_HappyLike", Speed, WrapMode.Loop);
+				PlayAnimation(Constants.ANIM_HappyLike, Speed, WrapMode.Loop);
 			};
 			_catEarEventController.OnLikeEndStatused += delegate
 			{
@@ -63,11 +63,11 @@ public class WhiskersAnimationController : MonoBehaviour
 			};
 			_catEarEventController.OnSadLikeStatused += delegate
 			{
-				PlayAnimation("Action_SadLike", Speed, WrapMode.Loop);
+				PlayAnimation(Constants.ANIM_SadLike, Speed, WrapMode.Loop);
 			};
 			_catEarEventController.OnSadLikeEndStatused += delegate
 			{
-				PlayAnimation("Action_SadEnd", Speed, WrapMode.Default);
+				PlayAnimation(Constants.ANIM_SadEnd, Speed, WrapMode.Default);
 				Invoke("SetRuningAnimFlag", StopAnimTime);
 			};
 		}
@@ -75,12 +75,12 @@ public class WhiskersAnimationController : MonoBehaviour
 
 	private void SadBeginToLike()
 	{
-		PlayAnimation("Action_SadLike", Speed, WrapMode.Loop);
+		PlayAnimation(Constants.ANIM_SadLike, Speed, WrapMode.Loop);
 	}
 
 	private void SetRuningAnimFlag()
 	{
-		PlayAnimation("Action_Idle", Speed, WrapMode.Loop);
+		PlayAnimation(Constants.ANIM_Idle, Speed, WrapMode.Loop);
 	}
 
 	private void PlayAnimation(string animName)

@@ -1,4 +1,4 @@
-// Jobs 1 to 10: the Android app's calls, through the example host's own scenes.
+// The Android app's calls, through the example host's own scenes.
 using System;
 using System.IO;
 using System.Linq;
@@ -41,7 +41,7 @@ namespace BluChat.Tests
             Host.UnitySendMessage("UnityAPIHandler", method, argument);
         }
 
-        private static Camera FaceUnityCamera { get { return GameObject.FindGameObjectWithTag("FaceUnityCamera").GetComponent<Camera>(); } }
+        private static Camera FaceUnityCamera { get { return GameObject.FindGameObjectWithTag(Constants.MainCameraTag).GetComponent<Camera>(); } }
 
         [Fact]
         public void BootLoadsMainHalfASecondAfterTheCameraPermission()

@@ -15,7 +15,7 @@ namespace BluChat.Tests
 
         private static Camera FaceUnityCamera()
         {
-            var go = new GameObject("FaceUnityCamera") { tag = "FaceUnityCamera" };
+            var go = new GameObject("FaceUnityCamera") { tag = Constants.MainCameraTag };
             return go.AddComponent<Camera>();
         }
 
